@@ -1,0 +1,7 @@
+namespace QuameFen.Shared.Core.Database.PrivateProperty.Common
+{
+    public interface ICompanyLotID
+    {
+        long CompanyLotID { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace QuameFen.Shared.Core.FileSystem
+{
+    public interface ILocalFileSystem
+    {
+        string UploadFolderName { get; }
+        string DownloadFolderName { get; }
+        string LogFolderName { get; }
+        string LprAssistantFolderName { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace QuameFen.Shared.Core.Messenger
+{
+    public enum JobEvent
+    {
+        Unknown, 
+        Selected
+    }
+}

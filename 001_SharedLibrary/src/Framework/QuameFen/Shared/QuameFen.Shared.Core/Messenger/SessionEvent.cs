@@ -1,0 +1,9 @@
+namespace QuameFen.Shared.Core.Messenger
+{
+    public enum SessionEvent
+    {
+        Unknown,
+        Login,
+        Logout
+    }
+}

@@ -1,0 +1,4 @@
+namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
+{
+    public enum GeofenceActivityStatusType { Active, Complete, Error };
+}

@@ -1,0 +1,9 @@
+namespace QuameFen.Shared.Core.Models.Session
+{
+    public enum SessionClientType
+    {
+        Unknown,
+        LotManager,
+        PrivateProperty
+    };
+}

@@ -1,0 +1,13 @@
+namespace QuameFen.Shared.Core.UI.Alert
+{
+    public enum RangerAlertType
+    {
+        None,
+        Ping,
+        NewPatrol,
+        UpdatedPatrol,
+        Home,
+        Timed,
+        TimedAndLogged
+    }
+}

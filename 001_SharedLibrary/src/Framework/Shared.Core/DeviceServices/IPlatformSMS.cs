@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BririDex.Shared.Core.DeviceServices
+{
+    public interface IPlatformSMS
+    {
+        bool SendSMS(List<string> oRecipients, string sMessage);
+    }
+}

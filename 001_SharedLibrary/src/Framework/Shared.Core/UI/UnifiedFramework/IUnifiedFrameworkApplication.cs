@@ -1,0 +1,7 @@
+namespace BririDex.Shared.Core.UI.UnifiedFramework
+{
+    public interface IUnifiedFrameworkApplication
+    {
+        bool UfInitializeApplication();
+    }
+}

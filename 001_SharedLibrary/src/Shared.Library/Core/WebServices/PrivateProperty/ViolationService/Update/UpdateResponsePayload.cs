@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+
+using QuameFen.Shared.Core.WebServices.Common;
+using QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.Common;
+using BririDex.Shared.Core.Diagnostics;
+
+namespace QuameFen.Shared.Core.WebServices.PrivateProperty.ViolationService.Update
+{
+    public class UpdateResponsePayload : RangerResponsePayload
+    {
+        public ViolationContextDataObject Context { get; set; }
+        public List<string> Display { get; set; }
+
+        public UpdateResponsePayload()
+        {
+            Logger.Trace("[UpdateResponsePayload:UpdateResponsePayload]");
+        }
+    }
+}

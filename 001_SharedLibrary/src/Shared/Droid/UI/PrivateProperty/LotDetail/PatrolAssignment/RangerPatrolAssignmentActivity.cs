@@ -1,0 +1,71 @@
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using Android.Support.V4.App;
+using Android.Support.V4.View;
+using Android.Graphics; 
+
+using UniversalImageLoader.Core;
+
+using BririDex.Shared.Core.Diagnostics;
+using BririDex.Shared.Core.Models;
+using BririDex.Shared.Core.UI;
+using BririDex.Shared.Droid.UI;
+using BririDex.Shared.Droid.Integration;
+
+using QuameFen.Shared.Core.Integration;
+using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
+using QuameFen.Shared.Core.Models.PrivateProperty.ViolationTypes;
+using QuameFen.Shared.Droid.UI.Common;
+using QuameFen.Shared.Droid.UI.CameraExpandedView;
+using QuameFen.Shared.Droid.UI.Common.SignatureCapture;
+using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations;
+using QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationDetail;
+using Shared.Droid;
+using System.Threading.Tasks;
+
+using GeoCoordinatePortable;
+
+
+namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment
+{
+	public class RangerPatrolAssignmentActivity : BaseFragmentActivity
+	{
+		public RangerPatrolAssignmentActivity() : base()
+		{
+			Logger.Trace("[RangerPatrolAssignmentActivity:RangerPatrolAssignmentActivity]");
+		}
+
+
+		public override void UfInitializeScreen(Bundle oBundle)
+		{
+			Logger.Trace("[RangerPatrolAssignmentActivity:UfInitializeScreen]");
+			SetContentView(Resource.Layout.ranger_pp_lotdetail_patrolassignment_activity);
+		}
+
+		public override async Task UfPopulateScreen()
+		{
+			Logger.Trace("[RangerPatrolAssignmentActivity:UfPopulateScreen]");
+
+			// Nothing to populate at the moment
+        }
+
+		public override void UfPauseScreen()
+		{
+			Logger.Trace("[RangerPatrolAssignmentActivity:UfPauseScreen]");
+		}
+
+
+		public override void UfCleanupScreen()
+		{
+			Logger.Trace("[RangerPatrolAssignmentActivity:UfCleanupScreen]");
+		}
+
+
+	}
+}

@@ -1,0 +1,26 @@
+using BririDex.Sync.Messages;
+
+
+namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages
+{
+    public class PatrolOutboxContext
+    {
+        protected long _PatrolJobID;
+
+        public long PatrolJobID
+        {
+            get
+            {
+                return _PatrolJobID;
+            }
+            set
+            {
+                _PatrolJobID = value;
+            }
+        }
+
+        public PatrolOutboxContext()
+        {
+        }
+    }
+}

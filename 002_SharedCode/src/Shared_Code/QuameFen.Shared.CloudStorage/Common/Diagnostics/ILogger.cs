@@ -1,0 +1,7 @@
+namespace QuameFen.Shared.CloudStorage.Common.Diagnostics
+{
+  public interface ILogger
+  {
+    void Trace(string sMessage);
+  }
+}

@@ -1,0 +1,10 @@
+namespace QuameFen.Shared.Common.Enums
+{
+    public enum LoggerLevelEnum
+    {
+        TRACE,
+        INFO
+
+    }
+
+}

@@ -1,0 +1,8 @@
+using System.Xml.Serialization;
+
+namespace QuameFen.Shared.Common.Protocol.CommLink.Common
+{
+    public class TransactionBase : ObjectBase
+    {
+    }
+}
