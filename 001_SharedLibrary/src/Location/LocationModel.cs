@@ -6,9 +6,6 @@ using Newtonsoft.Json;
 using TinyIoC;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Modules.Network;
-using BririDex.Shared.Core.Modules.Task;
-using BririDex.Shared.Core.Modules.Service;
 
 using QuameFen.Shared.Core.Models.LotManager;
 using QuameFen.Shared.Core.Models.Common;

@@ -9,7 +9,7 @@ namespace QuameFen.Shared.Core.Models.Common
         // Function: Trace
         public void Trace(string sMessage)
         {
-            Logger.Trace(sMessage);
+            BririDex.Shared.Core.Diagnostics.Logger.Trace(sMessage);
         }
     }
 }

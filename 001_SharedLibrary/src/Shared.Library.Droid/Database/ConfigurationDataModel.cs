@@ -93,3 +93,13 @@ namespace QuameFen.Shared.Core.WebServices.General.AppSessionService.GetConfigur
         public List<LotDataObject> Lots { get; set; }
     }
 }
+
+namespace QuameFen.Shared.Core.Database
+{
+    /// <summary>
+    /// The application's key/value configuration store (session, company, lots and other settings).
+    /// </summary>
+    public class ConfigurationDataModel : BririDex.Shared.Core.Database.Configuration.BaseConfigurationDataModel
+    {
+    }
+}

@@ -2,11 +2,11 @@ using System;
 
 namespace QuameFen.Shared.Common.Conversions
 {
-    public class ObjectConverter
+    public static class ObjectConverter
     {
         #region Public Static Methods
 
-        public static T ConvertToType<T>(object o, T defaultValue = default(T))
+        public static T ConvertToType<T>(this object o, T defaultValue = default(T))
         {
             T tRet = defaultValue;
             if (o != null && o != DBNull.Value && !string.IsNullOrWhiteSpace(o.ToString()))

@@ -23,7 +23,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Patrols
 	protected override async Task<CreateTablesResult> CreateTables( SQLiteAsyncConnection oConn )
 		{
 		Logger.Trace("[PatrolDataModel:CreateTables]");
-		return( await oConn.CreateTableAsync<Patrol>( SQLite.CreateFlags.None ) );
+		return( await oConn.CreateTablesAsync( SQLite.CreateFlags.None, typeof(Patrol) ) );
 		}
 
 	protected override async Task<int> DropTables( SQLiteAsyncConnection oConn )

@@ -11,6 +11,7 @@ namespace QuameFen.Shared.Core.WebServices.Common
         // Class Constants
         //
         protected const string LOT_MANAGEMENT_BASE_URL_SEGMENT = WEB_SERVICE_HOST + "trackerws/lotmasterservice.asmx/";
+        protected const string BASE_URL = LOT_MANAGEMENT_BASE_URL_SEGMENT;
 
         protected const string WEB_SERVICE_HOST = "https://test.lotservices.example/";
 

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 
 using SQLite;
 
-using Shared.CloudStorage.Common;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Utilities;
@@ -14,6 +13,24 @@ using BririDex.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Core.Database.Common.AppEvents
 {
+	public class AppEvent : BaseTable
+	{
+		[PrimaryKey, AutoIncrement]
+		public int AppEventInternalID { get; set; }
+
+		[Indexed]
+		public DateTime CreatedDate { get; set; }
+
+		public AppEventCategoryType Category { get; set; }
+
+		[Indexed]
+		public AppEventPriorityType Priority { get; set; }
+
+		public string Subject { get; set; }
+
+		public string Description { get; set; }
+	}
+
 	public class AppEventDataModel : RangerDataModel
     {
 		#region Init
@@ -28,7 +45,7 @@ namespace QuameFen.Shared.Core.Database.Common.AppEvents
 		{
 			Logger.Trace("[AppEventDataModel:CreateTables]");
 
-			return await oConn.CreateTableAsync<AppEvent>();
+			return await oConn.CreateTablesAsync(CreateFlags.None, typeof(AppEvent));
 		}
 
 		protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)

@@ -38,7 +38,7 @@ namespace BririDex.Shared.Core.Database {
                 if(!this.DataModelInitiailized && oConn != null) {
                     CreateTablesResult oCreateTablesResult = await this.CreateTables(oConn);
                     if(oCreateTablesResult != null) {
-                        foreach(KeyValuePair<System.Type, int> oPair in oCreateTablesResult.Results) {
+                        foreach(KeyValuePair<System.Type, CreateTableResult> oPair in oCreateTablesResult.Results) {
                             Logger.Trace("[BaseDataModel:Initialize] Result oPair.Key=" + oPair.Key?.ToString());
                             Logger.Trace("[BaseDataModel:Initialize] Result oPair.Value=" + oPair.Value.ToString());
                         }

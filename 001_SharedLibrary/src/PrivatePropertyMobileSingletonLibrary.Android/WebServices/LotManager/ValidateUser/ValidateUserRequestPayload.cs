@@ -2,7 +2,6 @@ using System.Text;
 using System;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Drawing;
 using BririDex.Shared.Core.Environment;
 
 using QuameFen.Shared.Core.WebServices.Common;

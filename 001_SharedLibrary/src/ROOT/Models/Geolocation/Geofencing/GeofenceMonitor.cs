@@ -1,6 +1,5 @@
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Diagnostics;
-using QuameFen.Shared.Core.Framework;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 using System;
 using SQLite;
 
-using Shared.CloudStorage.Common;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Utilities;
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq.Expressions;
 using SQLite;
 
-using Shared.CloudStorage.Common;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Core.Diagnostics;
@@ -51,7 +50,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Visitors
 		{
 			Logger.Trace("[VisitorDataModel:CreateTables]");
 
-			return await oConn.CreateTableAsync<Visitor>();
+			return await oConn.CreateTablesAsync(CreateFlags.None, typeof(Visitor));
 		}
 
 		protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)

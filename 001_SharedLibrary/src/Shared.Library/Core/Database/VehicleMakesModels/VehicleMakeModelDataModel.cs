@@ -21,7 +21,7 @@ namespace QuameFen.Shared.Core.Database.VehicleMakesModels
         protected override async Task<CreateTablesResult> CreateTables(SQLiteAsyncConnection oConn)
         {
             Logger.Trace("[VehicleMakeModelDataModel:CreateTables]");
-            return await oConn.CreateTableAsync<VehicleMakeModel>();
+            return await oConn.CreateTablesAsync(CreateFlags.None, typeof(VehicleMakeModel));
         }
 
         protected override async Task<int> DropTables(SQLiteAsyncConnection oConn)

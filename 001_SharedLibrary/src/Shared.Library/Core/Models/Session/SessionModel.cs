@@ -356,20 +356,20 @@ namespace QuameFen.Shared.Core.Models.Session
                     UserSessionCredentials oUserSessionCredentials = (UserSessionCredentials)oSessionCredentials;
                     await oConfigDB.Set<string>("DriverNumber", "");
                     await oConfigDB.Set<string>("TruckNumber", "");
-					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionType.UserName);
+					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionCredentialsType.User);
 				}
 				else if (oSessionCredentials is DriverSessionCredentials)
 				{
 					DriverSessionCredentials oDriverSessionCredentials = (DriverSessionCredentials)oSessionCredentials;
 					await oConfigDB.Set<string>("DriverNumber", oDriverSessionCredentials.Driver);
 					await oConfigDB.Set<string>("TruckNumber", oDriverSessionCredentials.Truck);
-					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionType.DriverPin);
+					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionCredentialsType.Driver);
 				}
 				else
 				{
 					await oConfigDB.Set<string>("DriverNumber", "");
 					await oConfigDB.Set<string>("TruckNumber", "");
-					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionType.None);
+					await oConfigDB.Set<int>("SessionCredentialsType", (int)SessionCredentialsType.Unknown);
 				}
 				
 				bSuccess = true;

@@ -1,6 +1,5 @@
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Diagnostics;
-using QuameFen.Shared.Core.Framework;
 using QuameFen.Shared.Core.Messenger;
 using QuameFen.Shared.Core.WebServices.Common;
 using System;
@@ -15,7 +14,6 @@ using QuameFen.Shared.Core.WebServices.General.AppSessionService.HandleGPS;
 using QuameFen.Shared.Core.Models.AppEvents;
 using QuameFen.Shared.Core.Database.Common.AppEvents;
 using QuameFen.Shared.Core.Models.Geolocation.Geofencing;
-using QuameFen.Shared.Core.Framework.ConfigurationValueFramework;
 using TinyIoC;
 
 namespace QuameFen.Shared.Core.Models.Geolocation

@@ -1,7 +1,6 @@
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.UI.Alert;
-using QuameFen.Shared.Core.Framework;
 using QuameFen.Shared.Core.UI.Alert;
 using System;
 using System.Threading.Tasks;

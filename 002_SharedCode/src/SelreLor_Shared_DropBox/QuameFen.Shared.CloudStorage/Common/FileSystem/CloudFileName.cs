@@ -461,7 +461,7 @@ namespace QuameFen.Shared.CloudStorage.Common.FileSystem
 
             // get rid of the extension
             string[] sFileParts = Utils.forceString(m_sFilename).Split(".".ToCharArray());
-            string sTmpFilename = Utils.forceString(Utils.PopulateList(new List<string>(), sFileParts, 2)[0]);
+            string sTmpFilename = string.Join(".", sFileParts, 0, Math.Max(1, sFileParts.Length - 1));
 
             string[] sParts = Utils.forceString(sTmpFilename).Split(FILE_DELIMITER.ToCharArray());
             List<string> sFileNameParts = new List<string>();

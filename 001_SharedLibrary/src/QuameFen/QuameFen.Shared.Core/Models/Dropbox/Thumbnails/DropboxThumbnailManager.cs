@@ -72,7 +72,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
     public async Task<bool> LoadThumbnailUrls(List<string>                           oJobIDs,
                                               List<string>                           oViolationIDs,
                                               List<string>                           oTemporaryIDs,
-                                              StorageProvider.DropNetInitializer     oDropNetInitializer)
+                                              QuameFen.Shared.CloudStorage.Dropbox.StorageProvider.DropNetInitializer     oDropNetInitializer)
     {
       DropboxThumbnailRequest
         oDTR;

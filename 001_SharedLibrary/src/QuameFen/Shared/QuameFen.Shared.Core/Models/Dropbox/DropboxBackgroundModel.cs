@@ -10,7 +10,6 @@ using TinyIoC;
 using Newtonsoft.Json;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.FileSystem;
-using BririDex.Shared.Core.Interfaces;
 using BririDex.Shared.Core.Messenger;
 using BririDex.Shared.Core.UI.EventLimiter;
 using BririDex.Shared.Core.Utilities;
@@ -803,7 +802,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox
                 oDropNetInitializer.SessionID = SessionID;
                 oDropNetInitializer.FileType = eFileType;
 
-                if (eFileType == CloudFileName.CloudFileNameTypeEnum.Job)
+                if (eFileType == CloudFileName.CloudFileNameTypeEnum.Photo)
                 {
                     oDropNetInitializer.JobID = StorageJobID;
                 }
@@ -812,8 +811,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox
                     oDropNetInitializer.JobID = "";
                 }
 
-                if ((eFileType == CloudFileName.CloudFileNameTypeEnum.ViolationDocument) ||
-                    (eFileType == CloudFileName.CloudFileNameTypeEnum.ViolationDocumentThumbnail))
+                if ((eFileType == CloudFileName.CloudFileNameTypeEnum.PhotoViolation) ||
+                    (eFileType == CloudFileName.CloudFileNameTypeEnum.SignatureViolationApproved))
                 {
                     // An offline violation has no ViolationID yet, so its files are named after the OfflineID
                     if (OfflineID != null && OfflineID.Length > 0)
@@ -865,8 +864,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox
             Logger.Trace("[DropboxBackgroundModel:Execute] oCloudFileName.getFiletype()=" + oCloudFileName.getFiletype().ToString());
 
 
-            if ((oCloudFileName.getFiletype() == CloudFileName.CloudFileNameTypeEnum.ViolationDocumentThumbnail) ||
-                (oCloudFileName.getFiletype() == CloudFileName.CloudFileNameTypeEnum.ViolationDocument))
+            if ((oCloudFileName.getFiletype() == CloudFileName.CloudFileNameTypeEnum.SignatureViolationApproved) ||
+                (oCloudFileName.getFiletype() == CloudFileName.CloudFileNameTypeEnum.PhotoViolation))
             {
                 bSuccess = await ExecuteSaveDocument(sSource, oCloudFileName, sDescription, sLabel);
             }

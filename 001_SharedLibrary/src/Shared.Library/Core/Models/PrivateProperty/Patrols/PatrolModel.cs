@@ -13,9 +13,6 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Extensions;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.Geolocation;
-using QuameFen.Shared.Core.Models.Media;
-using QuameFen.Shared.Core.Models.Notifications;
-using QuameFen.Shared.Core.Models.Operating;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
@@ -27,7 +24,6 @@ using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.Common;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.GetByID;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.SaveFromSession;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.SaveStatus;
-using QuameFen.Shared.Core.WebServices.PrivateProperty.SessionService.Close;
 using TinyIoC;
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols

@@ -6,7 +6,6 @@ using BririDex.Shared.Core.WebServices;
 using BririDex.Shared.Core.Diagnostics;
 
 using QuameFen.Shared.Core.WebServices.Common;
-using QuameFen.Shared.Core.WebServices.LotManager.Common;
 
 namespace QuameFen.Shared.Core.WebServices.LotManager.ListInventory
 {

@@ -3,7 +3,6 @@ using System;
 using BririDex.Shared.Core.Diagnostics;
 
 using QuameFen.Shared.Core.WebServices.Common;
-using QuameFen.Shared.Core.WebServices.LotManager.Common;
 
 namespace QuameFen.Shared.Core.WebServices.LotManager.Logout
 {

@@ -175,7 +175,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
                 oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
                 oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
-                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.JOB_PHOTO;
+                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.Photo;
                 oInitializer.Scheme = "dropthumb://";
 
                 foreach (string sJobID in oDropboxThumbnailRequest.JobIds)
@@ -270,7 +270,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 oInitializer.SessionID = oDropboxThumbnailRequest.DropNetInitializer.SessionID;
                 oInitializer.UserToken = oDropboxThumbnailRequest.DropNetInitializer.UserToken;
                 oInitializer.UserSecret = oDropboxThumbnailRequest.DropNetInitializer.UserSecret;
-                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.VIOLATION_PHOTO;
+                oInitializer.FileType = CloudFileName.CloudFileNameTypeEnum.PhotoViolation;
                 oInitializer.Scheme = "dropthumb://";
 
                 // Setting for violations.

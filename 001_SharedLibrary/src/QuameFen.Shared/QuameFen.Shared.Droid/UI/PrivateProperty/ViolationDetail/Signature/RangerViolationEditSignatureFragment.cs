@@ -90,7 +90,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Signature
 
                 // Create the file name
                 // Note: The signautes are saved as PNG images to save on space
-                var sFileName = oDropboxModel.GenerateFileName(CloudFileName.CloudFileNameTypeEnum.SignatureImagePng);
+                var sFileName = oDropboxModel.GenerateFileName(CloudFileName.CloudFileNameTypeEnum.SignatureViolationApproved);
                 Logger.Trace("[RangerViolationEditSignatureFragment:SaveSignature] sFileName=" + StringUtilities.ForceString(sFileName));
 
                 // Create the image file on local storage

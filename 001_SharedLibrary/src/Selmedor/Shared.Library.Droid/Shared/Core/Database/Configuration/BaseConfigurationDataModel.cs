@@ -35,7 +35,7 @@ namespace BririDex.Shared.Core.Database.Configuration
         protected override async Task<CreateTablesResult> CreateTables(SQLiteAsyncConnection oConn)
         {
             Logger.Trace("[BaseConfigurationDataModel:CreateTables]");
-            return (await oConn.CreateTableAsync<ConfigurationItem>());
+            return (await oConn.CreateTablesAsync(CreateFlags.None, typeof(ConfigurationItem)));
         }
 
 

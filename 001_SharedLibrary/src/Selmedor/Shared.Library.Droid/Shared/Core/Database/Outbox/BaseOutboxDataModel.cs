@@ -37,7 +37,7 @@ namespace BririDex.Shared.Core.Database.Outbox
         protected override async Task<CreateTablesResult> CreateTables(SQLiteAsyncConnection oConn)
         {
             Logger.Trace("[BaseOutboxDataModel:CreateTables]");
-            return (await oConn.CreateTableAsync<OutboxMessage>());
+            return (await oConn.CreateTablesAsync(CreateFlags.None, typeof(OutboxMessage)));
         }
 
 

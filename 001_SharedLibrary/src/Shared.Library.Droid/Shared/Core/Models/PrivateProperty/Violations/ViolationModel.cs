@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using BririDex.Shared.Core.Database.Common;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Messenger;
@@ -22,7 +21,6 @@ using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations.OutboxMessages;
-using QuameFen.Shared.Core.Models.TowJobs;
 using QuameFen.Shared.Core.UI.Alert;
 using QuameFen.Shared.Core.WebServices.Common;
 using QuameFen.Shared.Core.WebServices.PrivateProperty.Common;
@@ -421,7 +419,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
 
 			// PROCESS //
 			int iCredentialsType = await GetConfigurationValue<int>("SessionCredentialsType");
-			if ( iCredentialsType == Convert.ToInt32(SessionCredentialType.DRIVER) && oViolation != null && oViolation.IsTowable() )
+			if ( iCredentialsType == Convert.ToInt32(Session.SessionCredentialsType.Driver) && oViolation != null && oViolation.IsTowable() )
 			{
 				bUpdatable = true;
 			} //End of if

@@ -25,7 +25,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Pictures
 
         public override CloudFileNameTypeEnum GetCloudFileNameType()
         {
-            CloudFileNameTypeEnum eType = CloudFileNameTypeEnum.ViolationPhoto;
+            CloudFileNameTypeEnum eType = CloudFileNameTypeEnum.PhotoViolation;
             Logger.Trace("[RangerViolationPictureGridFragment:GetCloudFileNameType] eType=" + eType.ToString());
             return eType;
         }

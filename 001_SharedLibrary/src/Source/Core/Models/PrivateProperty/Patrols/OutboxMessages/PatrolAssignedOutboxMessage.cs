@@ -2,11 +2,8 @@ using TinyIoC;
 
 using Newtonsoft.Json;
 
-using BririDex.Sync.Messages;
 
-using QuameFen.Shared.Core.ApplicationStorage;
 using QuameFen.Shared.Core.Database.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.ServiceProxy.PrivateProperty.PatrolJob;
 
 using QuameFen.Shared.Core.WebServices.PrivateProperty.PatrolJobService.GetByID;
 

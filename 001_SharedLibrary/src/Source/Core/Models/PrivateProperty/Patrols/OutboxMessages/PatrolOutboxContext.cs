@@ -1,4 +1,3 @@
-using BririDex.Sync.Messages;
 
 
 namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols.OutboxMessages

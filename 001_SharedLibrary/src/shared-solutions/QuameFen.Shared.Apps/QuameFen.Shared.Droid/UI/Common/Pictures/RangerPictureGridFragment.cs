@@ -401,7 +401,7 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures
 		/// <returns>CloudFileNameType</returns>
 		public virtual QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName.CloudFileNameTypeEnum GetCloudFileNameType()
 		{
-			var eType = QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName.CloudFileNameTypeEnum.WORK_ORDER;
+			var eType = QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName.CloudFileNameTypeEnum.Photo;
 			Logger.Trace("[RangerPictureGridFragment:GetCloudFileNameType] eType="+eType);
 			return(eType);
 		}

@@ -195,6 +195,22 @@ namespace QuameFen.Shared.CloudStorage.Common.Utilities
         {
             return stringToDate(sConvert, true, '-', 'T', ':');
         }
+
+        public static DateTime stringToDate(string sConvert, bool bIncludesMilliseconds)
+        {
+            DateTime dReturn;
+            string sFormat = BuildDateTimeFormatString(true, true, '-', 'T', ':', '.');
+
+            // With milliseconds when asked for and present, else the legacy format without them
+            if (!(bIncludesMilliseconds && sConvert != null && sConvert.Length > 19 &&
+                DateTime.TryParseExact(sConvert, sFormat, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out dReturn)))
+            {
+                dReturn = stringToDate(sConvert);
+            }
+
+            System.Diagnostics.Trace.WriteLine("[Utils:stringToDate] dReturn=" + dateToString(dReturn, bIncludesMilliseconds));
+            return dReturn;
+        }
         // end DateTime stuff
         #endregion
 

@@ -342,7 +342,7 @@ namespace QuameFen.Shared.CloudStorage.Dropbox.StorageProvider
             CloudFileName oFileName = null;
 
             oFileName = new CloudFileName(m_oDropBoxInitializer.FileType, m_oDropBoxInitializer.CompanyID, m_oDropBoxInitializer.SessionID, m_oDropBoxInitializer.MasterJobID, m_oDropBoxInitializer.JobID, m_oDropBoxInitializer.Date, m_oDropBoxInitializer.Sequence, m_oDropBoxInitializer.Abbreviation, m_oDropBoxInitializer.ViolationID, m_oDropBoxInitializer.TemporaryID);
-            return oFileName.FileName.Substring(0, oFileName.FileName.IndexOf("."));
+            return oFileName.FileName.Substring(0, oFileName.FileName.LastIndexOf("."));
         }
 
         /// <summary>

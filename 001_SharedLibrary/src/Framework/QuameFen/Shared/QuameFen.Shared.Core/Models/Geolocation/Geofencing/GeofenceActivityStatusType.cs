@@ -1,4 +1,4 @@
 namespace QuameFen.Shared.Core.Models.Geolocation.Geofencing
 {
-    public enum GeofenceActivityStatusType { Active, Complete, Error };
+    public enum GeofenceActivityStatusType { NotStarted, Active, Complete, Error };
 }

@@ -1,0 +1,6 @@
+namespace QuameFen.Shared.Common.Protocol.CommLink.Common
+{
+    public interface IRequest
+    {
+    }
+}
