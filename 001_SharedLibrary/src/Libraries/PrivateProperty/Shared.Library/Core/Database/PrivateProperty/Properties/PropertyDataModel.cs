@@ -74,7 +74,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Properties
 
                 try
                 {
-                    iInserted += await this.BulkInsert(oLots, oLotConverter);
+                    iInserted += await this.BulkInsert(oLots, oLotConverter, null, false);   // keep the properties inserted above
                 }
                 catch (System.Exception e)
                 {

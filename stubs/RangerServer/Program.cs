@@ -1,0 +1,112 @@
+// Stand-in for the Ranger web services (ASP.NET ASMX "ScriptService" JSON methods), on 127.0.0.1:
+//   dotnet run --project stubs/RangerServer --urls http://127.0.0.1:5080
+// and point the app at it with RANGER_SERVICE_HOST=http://127.0.0.1:5080.
+// Every call is POST /<root>/<service>.asmx/<method> with {"<wrapper>": {payload}} and is answered
+// {"d": {"__type": ..., "ErrorInfo": {"Number": 0, "Description": ""}, ...fields}}. The work is done by RangerStore.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
+using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Logging;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace RangerServer
+{
+    public static class Program
+    {
+        public const string DEFAULT_URL = "http://127.0.0.1:5080";
+
+        public static void Main(string[] args) => Build(args, RangerStore.Load()).Run();
+
+        /// <summary>
+        /// Builds the server on the store; --urls (or ASPNETCORE_URLS) chooses the address, else 127.0.0.1:5080.
+        /// </summary>
+        public static WebApplication Build(string[] args, RangerStore oStore, bool bQuiet = false)
+        {
+            WebApplicationBuilder oBuilder = WebApplication.CreateBuilder(args);
+            if (string.IsNullOrEmpty(oBuilder.Configuration["urls"]))
+                oBuilder.WebHost.UseUrls(DEFAULT_URL);
+            oBuilder.Logging.AddFilter("Microsoft.AspNetCore", LogLevel.Warning);
+            if (bQuiet)
+                oBuilder.Logging.ClearProviders();
+            WebApplication oApp = oBuilder.Build();
+
+            Dictionary<string, Func<JObject, JObject>> oMethods = Methods(oStore);
+            JsonSerializerSettings oReplySettings = new JsonSerializerSettings { DateTimeZoneHandling = DateTimeZoneHandling.Utc };
+            oApp.MapPost("/{**sPath}", async (HttpContext oContext) =>
+            {
+                string sPath = oContext.Request.Path.Value.TrimEnd('/');
+                if (!oMethods.TryGetValue(sPath, out Func<JObject, JObject> fMethod))
+                    return Results.NotFound();
+
+                string sMethod = sPath.Substring(sPath.LastIndexOf('/') + 1);
+                string sBody = await new StreamReader(oContext.Request.Body).ReadToEndAsync();
+                JObject oReply = Invoke(oStore, sMethod, fMethod, sBody);
+                oApp.Logger.LogInformation("{Path} -> {Number} {Description}", sPath, (int)oReply["ErrorInfo"]["Number"], (string)oReply["ErrorInfo"]["Description"]);
+                return Results.Content(JsonConvert.SerializeObject(new JObject { ["d"] = oReply }, oReplySettings), "application/json");
+            });
+            return oApp;
+        }
+
+        /// <summary>
+        /// The served paths (the app's hard-coded roots), matched case-insensitively.
+        /// </summary>
+        private static Dictionary<string, Func<JObject, JObject>> Methods(RangerStore oStore) =>
+            new Dictionary<string, Func<JObject, JObject>>(StringComparer.OrdinalIgnoreCase)
+            {
+                ["/pp/appsessionservice.asmx/login"] = oStore.Login,
+                ["/pp/appsessionservice.asmx/getConfiguration"] = oStore.GetConfiguration,
+                ["/pp/appsessionservice.asmx/handleGPS"] = oStore.HandleGPS,
+                ["/pp/appsessionservice.asmx/logout"] = oStore.Logout,
+                ["/pp/eventService.asmx/logRangerEvent"] = oStore.LogRangerEvent,
+                ["/pp/lprservice.asmx/saveSupplementalData"] = oStore.SaveSupplementalData,
+                ["/pp/lotService.asmx/listLotsAndPropertiesBySession"] = oStore.ListLotsAndPropertiesBySession,
+                ["/pp/lotService.asmx/listLotCountsBySession"] = oStore.ListLotCountsBySession,
+                ["/pp/lotService.asmx/listDeviceConfigBySessionAndLot"] = oStore.ListDeviceConfigBySessionAndLot,
+                ["/pp/lotService.asmx/listDeviceConfigByLot"] = oStore.ListDeviceConfigByLot,
+                ["/pp/lotService.asmx/listLotCountsByCompany"] = oStore.ListLotCountsByCompany,
+                ["/pp/lotService.asmx/listLotsAndPropertiesByCompany"] = oStore.ListLotsAndPropertiesByCompany,
+                ["/pp/violationsService.asmx/save"] = oStore.SaveViolation,
+                ["/pp/violationsService.asmx/saveStatus"] = oStore.SaveViolationStatus,
+                ["/pp/violationsService.asmx/getViolationByID"] = oStore.GetViolationByID,
+                ["/pp/violationsService.asmx/handleTowJobStatus"] = oStore.HandleTowJobStatus,
+                ["/pp/violationsService.asmx/update"] = oStore.UpdateViolation,
+                ["/pp/violationsService.asmx/saveDocumentReference"] = oStore.SaveDocumentReference,
+                ["/pp/patrolJobService.asmx/getByID"] = oStore.GetPatrolJobByID,
+                ["/pp/patrolJobService.asmx/saveStatus"] = oStore.SavePatrolStatus,
+                ["/pp/patrolJobService.asmx/saveFromSession"] = oStore.SaveFromSession,
+                ["/trackerws/lotmasterservice.asmx/listVehicleMakesAndModels"] = oStore.ListVehicleMakesAndModels,
+            };
+
+        /// <summary>
+        /// Runs one method on the payload inside the request's wrapper, under the store's lock, and builds the reply's "d".
+        /// </summary>
+        private static JObject Invoke(RangerStore oStore, string sMethod, Func<JObject, JObject> fMethod, string sBody)
+        {
+            JObject oReply = new JObject { ["__type"] = "Ranger." + sMethod + "Response" };
+            JObject oError = new JObject { ["Number"] = 0, ["Description"] = "" };
+            try
+            {
+                JObject oPayload = JObject.Parse(sBody).Properties().Select(o => o.Value).OfType<JObject>().FirstOrDefault() ?? new JObject();
+                lock (oStore)
+                    oReply.Merge(fMethod(oPayload));
+            }
+            catch (RangerError oRangerError)
+            {
+                if (oRangerError.Extra != null)
+                    oReply.Merge(oRangerError.Extra);
+                oError = new JObject { ["Number"] = oRangerError.Number, ["Description"] = oRangerError.Message };
+            }
+            catch (Exception oException)
+            {
+                oError = new JObject { ["Number"] = -1, ["Description"] = "Server error: " + oException.Message };
+            }
+            oReply["ErrorInfo"] = oError;
+            return oReply;
+        }
+    }
+}
