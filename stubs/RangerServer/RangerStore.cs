@@ -22,6 +22,8 @@ namespace RangerServer
         public List<JObject> Lots { get; set; } = new List<JObject>();
         public List<JObject> ViolationTypes { get; set; } = new List<JObject>();
         public List<JObject> MakesAndModels { get; set; } = new List<JObject>();
+        public List<JObject> StorageJobs { get; set; } = new List<JObject>();
+        public List<JObject> Holds { get; set; } = new List<JObject>();
     }
 
     public class Company
@@ -106,12 +108,16 @@ namespace RangerServer
         public const int ERROR_SESSION_CLOSED = -100;      // the app forces a logout on it (RangerWebServiceErrorHandler)
         public const int ERROR_LOGIN = 2;
         public const int ERROR_NOT_FOUND = 3;
+        public const int ERROR_NOT_ALLOWED = 4;            // e.g. discharging a vehicle on hold, admitting one twice
         public const int ERROR_DUPLICATE_TOKEN = 30;       // ViolationModel treats it as success
         public const int ERROR_DUPLICATE_DOCUMENT = 31;    // ViolationModel looks for "document already exists"
 
         public const string STATUS_OPPORTUNITY = "OPPORTUN";
         public const string STATUS_WAITING = "WAITING";
         public const string STATUS_DISALLOWED = "DISALLOWED";
+        public const string JOB_PENDING = "PENDING";
+        public const string JOB_ACTIVE = "ACTIVE";
+        public const string JOB_DISCHARGED = "DISCHARGED";
 
         private static readonly string[] VEHICLE_FIELDS = { "vehicleYear", "vehicleColor", "vehicleMake", "vehicleModel", "vin", "license", "licenseState", "space", "driverNotes" };
         private static readonly string[] PATROL_STATUSES = { "ASSIGNED", "UNASSIGNED", "ENROUTE", "ARRIVED", "CLEAR", "CANCEL" };
@@ -120,6 +126,9 @@ namespace RangerServer
             "permitsRequiredFlag", "lotSecurityFlag", "truckEntryPreferredStreet", "customerPickupPreferredLot", "policeJurisdiction", "policeJurisdictionPhone", "numberedSpacesFlag", "mappingAvailableFlag" };
         private static readonly Dictionary<long, string> TOW_STATUSES = new Dictionary<long, string> {
             { 1002, "ENROUTE" }, { 1003, "ARRIVED" }, { 1005, "HOOKED" }, { 1006, "QUICKCLEAR" }, { 1007, "CLEAR" }, { 1018, "DROPPED" }, { 1019, "PRICING" } };
+        private static readonly Dictionary<string, string> JOB_VEHICLE_FIELDS = new Dictionary<string, string> {   // saveJob request field -> storage job field
+            { "Barcode", "Barcode" }, { "Year", "VehicleYear" }, { "Color", "VehicleColor" }, { "Make", "VehicleMake" }, { "Model", "VehicleModel" },
+            { "VIN", "VehicleVIN" }, { "LicensePlate", "VehicleLicense" }, { "LicensePlateState", "VehicleLicenseState" } };
         #endregion
 
         #region Data
@@ -133,10 +142,20 @@ namespace RangerServer
         public List<JObject> Events { get; } = new List<JObject>();
         public List<JObject> SupplementalData { get; } = new List<JObject>();
 
+        /// <summary>Storage jobs (StorageJobDataObject fields plus CompanyID and, for a vehicle towed in, the tow's times in Tow) and their holds, seeded.</summary>
+        public List<JObject> StorageJobs => Seed.StorageJobs;
+        public List<JObject> Holds => Seed.Holds;
+        public List<JObject> JobHistory { get; } = new List<JObject>();
+        public List<JObject> JobNotes { get; } = new List<JObject>();
+        public List<JObject> ConditionItems { get; } = new List<JObject>();
+        public List<JObject> CloudDocuments { get; } = new List<JObject>();
+        public List<JObject> InventoryChecks { get; } = new List<JObject>();
+        public List<JObject> InventoryCheckVehicles { get; } = new List<JObject>();
+
         /// <summary>Raised (under the store's lock) when a patrol job is assigned to a session by saveFromSession.</summary>
         public event Action<Session, long> PatrolJobAssigned;
 
-        private long m_lNextSessionID = 5001, m_lNextViolationID = 70001, m_lNextTowJobID = 60001, m_lNextPatrolJobID = 80001, m_lNextSupplementalID = 90001;
+        private long m_lNextSessionID = 5001, m_lNextViolationID = 70001, m_lNextTowJobID = 60001, m_lNextPatrolJobID = 80001, m_lNextSupplementalID = 90001, m_lNextStorageJobID = 20101, m_lNextLotRecordID = 1001;
         private readonly RangerEncryption m_oEncryption = new RangerEncryption();
         #endregion
 
@@ -453,13 +472,271 @@ namespace RangerServer
         private static bool IsOpenPatrol(JObject oJob) => oJob.Str("status") != "CLEAR" && oJob.Str("status") != "CANCEL";
         #endregion
 
-        #region Lot manager service (the other endpoints come with the Lot Manager stand-in)
+        #region Lot manager service
 
         public JObject ListVehicleMakesAndModels(JObject p)
         {
             OpenSession(p.Long("SessionID"));
             return Reply(new { MakesAndModels = Seed.MakesAndModels });
         }
+
+        public JObject ListInventory(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            List<JObject> oJobs = StorageJobs.Where(o => o.Long("CompanyID") == oSession.CompanyID && o.Str("Status") != JOB_DISCHARGED
+                && Matches(o.Str("Barcode"), p.Str("Barcode")) && Matches(o.Str("VehicleVIN"), p.Str("VehicleVIN")) && Matches(o.Str("VehicleLicense"), p.Str("VehicleLicense"))
+                && Matches(o.Str("JobID"), p.Str("JobID")) && (p.Long("LotID") == 0 || o.Long("LotID") == p.Long("LotID"))
+                && o.Str("VehicleVIN").EndsWith(p.Str("VehicleVINLast4") ?? "", StringComparison.OrdinalIgnoreCase)
+                && o.Str("VehicleDescription").Contains(p.Str("VehicleDescription") ?? "", StringComparison.OrdinalIgnoreCase)).ToList();
+            return Reply(new
+            {
+                PendingJobs = oJobs.Where(o => p.Bool("ShowPending") && o.Str("Status") == JOB_PENDING),
+                ActiveJobs = oJobs.Where(o => p.Bool("ShowActive") && o.Str("Status") == JOB_ACTIVE && (!p.Bool("ShowDischargeableOnly") || IsDischargeable(o)))
+            });
+        }
+
+        public JObject SaveJob(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            bool bNew = string.IsNullOrEmpty(p.Str("JobID"));
+            JObject oJob = bNew ? NewStorageJob(oSession) : GetStorageJob(p.Long("JobID"), oSession.CompanyID);
+            if (bNew || !string.IsNullOrEmpty(p.Str("LotID")))
+                oJob["LotID"] = GetStorageLot(oSession.CompanyID, p.Long("LotID")).Long("ID");
+            foreach (KeyValuePair<string, string> oField in JOB_VEHICLE_FIELDS.Where(o => !string.IsNullOrEmpty(p.Str(o.Key))))
+                oJob[oField.Value] = oField.Value == "VehicleYear" ? p.Long(oField.Key) : p.Str(oField.Key);
+            oJob["VehicleDescription"] = string.Join(" ", new[] { "VehicleYear", "VehicleColor", "VehicleMake", "VehicleModel" }.Select(o => oJob.Str(o)).Where(o => o != "" && o != "0"));
+            if (!string.IsNullOrEmpty(p.Str("Notes")))
+                AddNote(oJob, oSession, "DMJI", p.Str("Notes"));
+            if (bNew)
+                AddJobHistory(oJob, oSession, JOB_PENDING, "Added as pending to " + StorageLotName(oJob));
+
+            if (p.Bool("AdmitToLotFlag"))
+            {
+                if (oJob.Str("Status") != JOB_PENDING)
+                    throw new RangerError(ERROR_NOT_ALLOWED, "Storage job " + oJob.Str("JobID") + " is not pending.");
+                oJob["Status"] = JOB_ACTIVE;
+                oJob["StoragePendingFlag"] = "N";
+                oJob["StorageStartedTime"] = (p.Str("AdmitStartTimeType") != "NOW" && DateTime.TryParseExact(p.Str("AdmitStartDate") + p.Str("AdmitStartTime"), "yyyy/MM/ddHHmm",
+                    System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AssumeLocal | System.Globalization.DateTimeStyles.AdjustToUniversal, out DateTime dStart)
+                    ? dStart : DateTime.UtcNow).ToString("s");     // NOW, else the admit date and time the app sends
+                AddJobHistory(oJob, oSession, JOB_ACTIVE, "Admitted to " + StorageLotName(oJob));
+            }
+            else if (!bNew)
+                AddJobHistory(oJob, oSession, oJob.Str("Status"), "Vehicle description updated");
+            return Reply(new { JobID = oJob.Long("JobID") });
+        }
+
+        public JObject SaveLocation(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            JObject oJob = GetStorageJob(p.Long("JobID"), oSession.CompanyID);
+            oJob["LotID"] = GetStorageLot(oSession.CompanyID, p.Long("LotID")).Long("ID");
+            oJob["LotRow"] = p.Str("Row") ?? "";
+            oJob["LotSlot"] = p.Str("Slot") ?? "";
+            if (!string.IsNullOrEmpty(p.Str("Barcode")))
+                oJob["Barcode"] = p.Str("Barcode");
+            AddJobHistory(oJob, oSession, "LOCATION", "Moved to " + StorageLotName(oJob) + " row " + oJob.Str("LotRow") + " slot " + oJob.Str("LotSlot") + ". " + p.Str("Comment"));
+            return Reply(new { JobID = oJob.Long("JobID") });
+        }
+
+        public JObject GetStorageJobTowStatus(JObject p)
+        {
+            JObject oJob = GetStorageJob(p.Long("JobID"), OpenSession(p.Long("SessionID")).CompanyID);
+            JObject oReply = Reply(new { JobID = oJob.Long("JobID") });
+            oReply.Merge(oJob["Tow"]);      // the tow's times when the vehicle came in by tow, else none
+            return oReply;
+        }
+
+        public JObject GetTransactionHistory(JObject p)
+        {
+            JObject oJob = GetStorageJob(p.Long("JobID"), OpenSession(p.Long("SessionID")).CompanyID);
+            return Reply(new { Items = Rows(JobHistory.Where(o => o.Str("KeyVal") == oJob.Str("JobID")), p.Str("RowCount")) });
+        }
+
+        public JObject ListVehicleConditionItems(JObject p) => ConditionItemsReply(GetStorageJob(p.Long("JobID"), OpenSession(p.Long("SessionID")).CompanyID));
+
+        public JObject EditVehicleConditionItem(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("sessionID"));
+            JObject oJob = GetStorageJob(p.Long("jobID"), oSession.CompanyID);
+            JObject oItem = ConditionItems.FirstOrDefault(o => o.Long("ID") == p.Long("ID") && o.Long("JobID") == oJob.Long("JobID"));
+            if (oItem == null)
+                ConditionItems.Add(oItem = new JObject { ["ID"] = m_lNextLotRecordID++, ["JobID"] = oJob.Long("JobID"), ["CreatedTime"] = DateTime.UtcNow.ToString("s"), ["IsDeleted"] = false });
+            foreach (string sField in new[] { "Section", "DamageLevel", "Notes" })
+                oItem[sField] = p.Str(sField) ?? oItem.Str(sField) ?? "";
+            oItem["LastModifiedBy"] = oSession.Username;
+            AddJobHistory(oJob, oSession, "CONDITION", oItem.Str("Section") + ": " + oItem.Str("DamageLevel") + " " + oItem.Str("Notes"));
+            return ConditionItemsReply(oJob);
+        }
+
+        public JObject EditVehicleConditionSummary(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("sessionID"));
+            JObject oJob = GetStorageJob(p.Long("jobID"), oSession.CompanyID);
+            oJob["DetailedAssessmentCompleteFlag"] = p.Bool("detailedAssessmentCompleteFlag");     // the app leaves out false, 0 and null
+            oJob["DrivableType"] = p.Str("drivableType") ?? "";
+            oJob["OverallDamageLevel"] = p.Long("overallDamageLevel");
+            oJob["ConditionComments"] = p.Str("comments") ?? "";
+            AddJobHistory(oJob, oSession, "CONDITION", "Summary: " + oJob.Str("DrivableType") + ", damage " + oJob.Str("OverallDamageLevel"));
+            return new JObject();
+        }
+
+        public JObject GetHolds(JObject p)
+        {
+            JObject oJob = GetStorageJob(p.Long("jobID"), OpenSession(p.Long("sessionID")).CompanyID);
+            return Reply(new { Items = Rows(Holds.Where(o => o.Long("JobID") == oJob.Long("JobID")), p.Str("rowCount")) });
+        }
+
+        public JObject GetNotes(JObject p)
+        {
+            JObject oJob = GetStorageJob(p.Long("JobID"), OpenSession(p.Long("SessionID")).CompanyID);
+            int iExcerpt = int.TryParse(p.Str("ExcerptLength"), out int iLength) ? iLength : 40;
+            return Reply(new
+            {
+                Items = Rows(JobNotes.Where(o => o.Long("JobID") == oJob.Long("JobID") && Matches(o.Str("Type"), p.Str("TypeFilter"))), p.Str("RowCount"))
+                    .Select(o => new JObject(o) { ["Excerpt"] = o.Str("Text").Length > iExcerpt ? o.Str("Text").Substring(0, iExcerpt) : o.Str("Text") })
+            });
+        }
+
+        public JObject SaveJobNote(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("sessionID"));
+            JObject oJob = GetStorageJob(p.Long("jobID"), oSession.CompanyID);
+            if (string.IsNullOrWhiteSpace(p.Str("noteText")))
+                throw new RangerError(ERROR_NOT_ALLOWED, "A note needs a text.");
+            JObject oNote = AddNote(oJob, oSession, p.Str("noteType") ?? "DMJI", p.Str("noteText"));
+            AddJobHistory(oJob, oSession, "NOTE", "Note added");
+            return Reply(new { Items = new[] { oNote } });
+        }
+
+        public JObject SaveCloudDocumentReference(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("sessionID"));
+            JObject oJob = GetStorageJob(p.Long("jobID"), oSession.CompanyID);
+            CloudDocuments.Add(Stamp(p, "createdDate"));
+            oJob["DocumentsAvailableFlag"] = true;
+            AddJobHistory(oJob, oSession, "DOCUMENT", p.Str("label") + ": " + p.Str("path"));
+            return new JObject();
+        }
+
+        public JObject HandleDischargeFromLot(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("sessionID"));
+            JObject oJob = GetStorageJob(p.Long("jobID"), oSession.CompanyID);
+            if (oJob.Str("Status") != JOB_ACTIVE || !IsDischargeable(oJob))
+                throw new RangerError(ERROR_NOT_ALLOWED, "Storage job " + oJob.Str("JobID") + (oJob.Str("Status") != JOB_ACTIVE ? " is " + oJob.Str("Status") : " has an active hold") + ".");
+            oJob["Status"] = JOB_DISCHARGED;
+            oJob["DischargedTime"] = DateTime.UtcNow;
+            AddJobHistory(oJob, oSession, JOB_DISCHARGED, "Discharged from " + StorageLotName(oJob) + ". " + p.Str("comments"));
+            return new JObject();
+        }
+
+        public JObject ListInventoryChecks(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            return Reply(new { InventoryChecks = InventoryChecks.Where(o => o.Long("CompanyID") == oSession.CompanyID && !o.Bool("IsDeleted") && (p.Bool("IncludeHistory") || o["ClosedDate"] == null)) });
+        }
+
+        public JObject SaveInventoryCheck(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            JObject oCheck = p.Long("ID") > 0 ? GetInventoryCheck(p.Long("ID"), oSession.CompanyID) : null;
+            if (oCheck == null)
+            {
+                List<JObject> oLots = (p.Field("Lots") as JArray ?? new JArray()).OfType<JObject>().Select(o => GetStorageLot(oSession.CompanyID, o.Long("ID"))).ToList();
+                if (oLots.Count == 0)
+                    throw new RangerError(ERROR_NOT_ALLOWED, "An inventory check needs one or more lots.");
+                InventoryChecks.Add(oCheck = new JObject
+                {
+                    ["ID"] = m_lNextLotRecordID++, ["CompanyID"] = oSession.CompanyID, ["CreatedUsername"] = oSession.Username, ["CreatedDate"] = p.Date("CreatedDate") ?? DateTime.UtcNow,
+                    ["Lots"] = JArray.FromObject(oLots)
+                });
+            }
+            oCheck["Description"] = p.Str("Description") ?? oCheck.Str("Description") ?? "";
+            oCheck["IsDeleted"] = p.Bool("IsDeleted");
+            if (p.Date("ClosedDate") != null && oCheck["ClosedDate"] == null)
+            {
+                oCheck["ClosedDate"] = p.Date("ClosedDate");
+                oCheck["ClosedUsername"] = oSession.Username;
+            }
+            return Reply(new { ID = oCheck.Long("ID") });
+        }
+
+        public JObject SaveInventoryCheckVehicle(JObject p)
+        {
+            Session oSession = OpenSession(p.Long("SessionID"));
+            JObject oCheck = GetInventoryCheck(p.Long("InventoryCheckID"), oSession.CompanyID);
+            if (oCheck["ClosedDate"] != null || !oCheck["Lots"].Any(o => (long)o["ID"] == p.Long("LotID")))
+                throw new RangerError(ERROR_NOT_ALLOWED, "Inventory check " + oCheck.Str("ID") + (oCheck["ClosedDate"] != null ? " is closed." : " does not cover lot " + p.Long("LotID") + "."));
+            if (p.Long("JobID") > 0)
+                GetStorageJob(p.Long("JobID"), oSession.CompanyID);
+            InventoryCheckVehicles.Add(new JObject
+            {
+                ["InventoryCheckID"] = oCheck.Long("ID"), ["JobID"] = p.Long("JobID"), ["LotID"] = p.Long("LotID"), ["LotRow"] = p.Str("LotRow") ?? "", ["LotSlot"] = p.Str("LotSlot") ?? "",
+                ["CreatedUsername"] = oSession.Username, ["CreatedDate"] = p.Str("CreatedDate") ?? "", ["Latitude"] = p.Str("Latitude") ?? "", ["Longitude"] = p.Str("Longitude") ?? "", ["GpsTime"] = p.Str("GpsTime") ?? ""
+            });
+            return new JObject();
+        }
+
+        public JObject ListInventoryCheckVehicles(JObject p)
+        {
+            JObject oCheck = GetInventoryCheck(p.Long("InventoryCheckID"), OpenSession(p.Long("SessionID")).CompanyID);
+            return Reply(new { InventoryCheckVehicles = InventoryCheckVehicles.Where(o => o.Long("InventoryCheckID") == oCheck.Long("ID")) });
+        }
+
+        private JObject NewStorageJob(Session oSession)
+        {
+            JObject oJob = new JObject
+            {
+                ["JobID"] = m_lNextStorageJobID, ["MasterJobID"] = m_lNextStorageJobID++, ["TowJobID"] = 0, ["CompanyID"] = oSession.CompanyID, ["Status"] = JOB_PENDING,
+                ["CreatedTime"] = DateTime.UtcNow.ToString("s"), ["LotRow"] = "", ["LotSlot"] = "", ["VehicleYear"] = 0, ["DetailedAssessmentCompleteFlag"] = false, ["DrivableType"] = "",
+                ["OverallDamageLevel"] = 0, ["StorageStartedTime"] = "", ["StoragePendingFlag"] = "Y", ["DocumentsAvailableFlag"] = false
+            };
+            foreach (string sField in JOB_VEHICLE_FIELDS.Values.Where(o => o != "VehicleYear"))
+                oJob[sField] = "";
+            StorageJobs.Add(oJob);
+            return oJob;
+        }
+
+        private JObject AddNote(JObject oJob, Session oSession, string sType, string sText)
+        {
+            JObject oNote = new JObject
+            {
+                ["ID"] = m_lNextLotRecordID++, ["JobID"] = oJob.Long("JobID"), ["Type"] = sType, ["Text"] = sText, ["Username"] = oSession.Username, ["Fullname"] = oSession.Username, ["Timestamp"] = DateTime.UtcNow
+            };
+            JobNotes.Add(oNote);
+            return oNote;
+        }
+
+        private void AddJobHistory(JObject oJob, Session oSession, string sStatus, string sDescription) =>
+            JobHistory.Add(new JObject
+            {
+                ["MessageID"] = m_lNextLotRecordID++, ["KeyVal"] = oJob.Str("JobID"), ["Username"] = oSession.Username, ["Fullname"] = oSession.Username, ["Timestamp"] = DateTime.UtcNow,
+                ["TransactionSessionID"] = oSession.SessionID, ["TruckNumber"] = oSession.TruckNo, ["DriverNumber"] = oSession.DriverNo, ["VIN"] = oJob.Str("VehicleVIN"),
+                ["Status"] = sStatus, ["TransactionDescription"] = sDescription.Trim(), ["StatusTime"] = DateTime.UtcNow.ToString("s")
+            });
+
+        private JObject ConditionItemsReply(JObject oJob) => Reply(new { Items = ConditionItems.Where(o => o.Long("JobID") == oJob.Long("JobID") && !o.Bool("IsDeleted")) });
+
+        /// <summary>A vehicle with a hold that is not released stays in the lot.</summary>
+        private bool IsDischargeable(JObject oJob) => !Holds.Any(o => o.Long("JobID") == oJob.Long("JobID") && o.Str("Status") != "RELEASED");
+
+        private JObject GetStorageJob(long lJobID, long lCompanyID) =>
+            StorageJobs.FirstOrDefault(o => o.Long("JobID") == lJobID && o.Long("CompanyID") == lCompanyID) ?? throw new RangerError(ERROR_NOT_FOUND, "Unknown storage job " + lJobID + ".");
+
+        private JObject GetStorageLot(long lCompanyID, long lLotID) =>
+            GetCompany(lCompanyID).StorageLots.FirstOrDefault(o => o.Long("ID") == lLotID) ?? throw new RangerError(ERROR_NOT_FOUND, "Unknown storage lot " + lLotID + ".");
+
+        private string StorageLotName(JObject oJob) => GetStorageLot(oJob.Long("CompanyID"), oJob.Long("LotID")).Str("Description");
+
+        private JObject GetInventoryCheck(long lID, long lCompanyID) =>
+            InventoryChecks.FirstOrDefault(o => o.Long("ID") == lID && o.Long("CompanyID") == lCompanyID) ?? throw new RangerError(ERROR_NOT_FOUND, "Unknown inventory check " + lID + ".");
+
+        /// <summary>The last RowCount rows, or all ("ALL" or none).</summary>
+        private static IEnumerable<JObject> Rows(IEnumerable<JObject> oRows, string sRowCount) => int.TryParse(sRowCount, out int iRows) ? oRows.TakeLast(iRows) : oRows;
+
+        /// <summary>An empty filter matches everything.</summary>
+        private static bool Matches(string sValue, string sFilter) => string.IsNullOrEmpty(sFilter) || string.Equals(sValue, sFilter, StringComparison.OrdinalIgnoreCase);
         #endregion
 
         #region Helpers

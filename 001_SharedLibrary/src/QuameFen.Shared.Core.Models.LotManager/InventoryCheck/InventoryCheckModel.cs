@@ -424,10 +424,10 @@ namespace QuameFen.Shared.Core.Models.LotManager.InventoryCheck
         /// <summary>
         /// Execute List Vehicles
         /// </summary>
-        public async Task<ExecuteResult> ExecuteListInventoryCheckVehicles(
+        public async Task<ExecuteResult<List<InventoryCheckVehicleDataObject>>> ExecuteListInventoryCheckVehicles(
             long lInventoryCheckId)
         {
-            ExecuteResult oResult = new ExecuteResult();
+            ExecuteResult<List<InventoryCheckVehicleDataObject>> oResult = new ExecuteResult<List<InventoryCheckVehicleDataObject>>();
 
             try
             {
@@ -473,6 +473,7 @@ namespace QuameFen.Shared.Core.Models.LotManager.InventoryCheck
                                 Logger.Trace("[InventoryCheckModel:ExecuteListInventoryCheckVehicles] oVehicle=" + oVehicle);
                             }
                         }
+                        oResult.Result = oResponsePayload.InventoryCheckVehicles;
                         oResult.Success = true;
                     }
                 }

@@ -135,7 +135,7 @@ namespace QuameFen.Shared.Core.Models.LotManager.Vehicle.History
             Username                             = oHistoryDataObject.Username;
             Fullname                             = oHistoryDataObject.Fullname;
             Timestamp                            = oHistoryDataObject.Timestamp;
-            TransactionSessionID                 = -oHistoryDataObject.TransactionSessionID;
+            TransactionSessionID                 = oHistoryDataObject.TransactionSessionID;
             TruckNumber                          = oHistoryDataObject.TruckNumber;
             DriverName                           = oHistoryDataObject.DriverName;
             DriverNumber                         = oHistoryDataObject.DriverNumber;
