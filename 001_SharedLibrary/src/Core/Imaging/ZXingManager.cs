@@ -64,7 +64,7 @@ namespace BririDex.Shared.Core.Integration.Imaging
 
 
                 Logger.Trace("[ZXingManager:Scan] Initiating scan...");
-                Result                              oScanResult = null;
+                ZXing.Result                        oScanResult = null;
                 if (oScanOptions != null)
                     oScanResult = await oScanner.Scan(oScanOptions);
                 else

@@ -4,9 +4,6 @@ using Android.OS;
 using Android.Content;
 using Android.Views;
 using Android.Content.PM;
-using Android.Support.V4.View;
-using BririDex.Shared.Core.Data.Operations;
-using System.Diagnostics;
 using Java.Lang;
 using Android.Views.InputMethods;
 

@@ -9,8 +9,6 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 using BririDex.Shared.Core.UI.ViewCoordination;
-using QuameFen.Shared.Core.Utilities;
-using QuameFen.Shared.Core.Models.PrivateProperty.ViolationTypes;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes
 {

@@ -23,13 +23,11 @@ using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using BririDex.Shared.Core.Utilities;
 using System.Threading.Tasks;
 using Android.Support.V4.App;
-using QuameFen.Shared.Droid.UI.PrivateProperty.TowRequests;
 using Context = Android.Content.Context;
 using String = System.String;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
 using Shared.Droid;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.Core.Utilities;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
 {
@@ -205,7 +203,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
                 Logger.Trace($"[RangerViolationAddFragment:UfPopulateForm] initialLicenseState={initialLicenseState}");
 
                 await m_oVehicleColorListManager.Populate(new CodeTableElement<string, string>("", ""));
-                await m_oVehicleMakeModelListManager.Populate("");
+                await m_oVehicleMakeModelListManager.Populate("", null);
                 await m_oStateListManager.Populate(new CodeTableElement<string, string>("", initialLicenseState));
                 
                 foreach (RangerViolationTypeListManager oListManager in m_ViolationTypeLists)

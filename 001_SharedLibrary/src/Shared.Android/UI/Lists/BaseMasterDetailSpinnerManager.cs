@@ -1,5 +1,3 @@
-using Com.Google.Zxing.Common.Detector;
-using BririDex.Shared.Core.Data;
 using System;
 using System.Collections.Generic;
 using Android.Views;

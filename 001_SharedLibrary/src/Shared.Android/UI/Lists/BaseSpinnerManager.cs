@@ -1,4 +1,3 @@
-using BririDex.Shared.Core.Data;
 using System.Collections.Generic;
 using Android.Views;
 using Android.Widget;

@@ -4,10 +4,6 @@ using Android.OS;
 using Android.Content;
 using Android.Views;
 using Android.Content.PM;
-using Android.Support.V4.View;
-using BririDex.Shared.Core.Data.Operations;
-using Android.Hardware;
-using System.Diagnostics;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Core.UI.ViewCoordination;
 

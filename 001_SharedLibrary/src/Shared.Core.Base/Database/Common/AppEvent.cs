@@ -29,6 +29,11 @@ namespace QuameFen.Shared.Core.Database.Common.AppEvents
 		public string Subject { get; set; }
 
 		public string Description { get; set; }
+
+		public string GetFormattedIdAndDateTime()
+		{
+			return "ID #" + AppEventInternalID + " created " + CreatedDate.ToString("ddd, MMM d @ h:mm:ss tt");
+		}
 	}
 
 	public class AppEventDataModel : RangerDataModel

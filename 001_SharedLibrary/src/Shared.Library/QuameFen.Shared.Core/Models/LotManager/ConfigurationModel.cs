@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
+using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 
 using QuameFen.Shared.Core.Database;
@@ -16,5 +18,27 @@ namespace QuameFen.Shared.Core.Models.LotManager
     public class ConfigurationModel : RangerModel
     {
         protected static IDictionary<string, string> m_oLots = null;
+
+        /// <summary>
+        /// The lots of the session's configuration (saved by SessionModel from GetConfiguration), after the given leading entries (e.g. a blank selection).
+        /// </summary>
+        public async Task<List<Lot>> GetLots(List<Lot> oLeadingLots)
+        {
+            List<Lot> oResult = new List<Lot>();
+            if (oLeadingLots != null)
+            {
+                oResult.AddRange(oLeadingLots);
+            }
+
+            Lots oLots = await GetConfigurationValue<Lots>("LotList");
+            if (oLots != null)
+            {
+                oResult.AddRange(oLots);
+            }
+
+            Logger.Trace("[ConfigurationModel:GetLots] oResult.Count=" + oResult.Count);
+
+            return oResult;
+        }
     }
 }

@@ -6,8 +6,6 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 
@@ -17,7 +15,6 @@ using BririDex.Shared.Droid.UI;
 
 using TinyIoC;
 
-using QuameFen.Shared.Core.Controllers.Session;
 using QuameFen.Shared.Droid.UI.Main;
 
 namespace QuameFen.Shared.Droid.UI.Login

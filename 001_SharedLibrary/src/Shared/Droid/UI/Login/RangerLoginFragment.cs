@@ -16,18 +16,11 @@ using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Core.UI.ViewCoordination;
-using BririDex.Shared.Core.Models.Common;
 
 using TinyIoC;
 
-using QuameFen.Shared.Core.Controllers.Session;
-using QuameFen.Shared.Core.Models.Events;
 using QuameFen.Shared.Core.Models.Dropbox;
-using QuameFen.Shared.Core.Models.StatusChange;
 using QuameFen.Shared.Core.Models.Session;
-using QuameFen.Shared.Droid.UI.Common.Video;
-using QuameFen.Shared.Droid.UI.Events;
-using QuameFen.Shared.Droid.UI.Events.Content;
 using QuameFen.Shared.Core.Models.Common;
 using QuameFen.Shared.Core.Models.Session.Credentials;
 using QuameFen.Shared.Droid.UI.Main;

@@ -6,22 +6,16 @@ using Android.Content;
 using Android.Content.PM;
 using Android.Graphics;
 using Android.OS;
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Widget;
 
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.App;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Core.Models.Common;
 using BririDex.Shared.Core.Utilities;
 
 using QuameFen.Shared.Core.Models.Dropbox;
-using QuameFen.Shared.Core.Models.StatusChange;
-using QuameFen.Shared.CloudStorage.Dropbox.Connector;
 using QuameFen.Shared.Core.Models.Session;
-using QuameFen.Shared.Core.Controllers.Session;
 using QuameFen.Shared.Droid.UI.Common;
 
 namespace QuameFen.Shared.Droid.UI.Main

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 
 using Android.OS;
-using Android.Support.V4.Widget;
 using Android.Text;
 using Android.Views;
 using Android.Views.InputMethods;
@@ -11,13 +10,10 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.UI.Lists;
-using BririDex.Shared.Core.Models.Common;
 
 using TinyIoC;
 
-using QuameFen.Shared.Core.Controllers.Configuration;
 using QuameFen.Shared.Core.Models.Dropbox;
-using QuameFen.Shared.Core.Models.StatusChange;
 using QuameFen.Shared.Droid.UI.Common;
 
 namespace QuameFen.Shared.Droid.UI.Main

@@ -6,5 +6,6 @@ namespace QuameFen.Shared.Core.FileSystem
         string DownloadFolderName { get; }
         string LogFolderName { get; }
         string LprAssistantFolderName { get; }
+        bool CreateImageFile(string sFileName, Android.Graphics.Bitmap oBitmap);
     }
 }

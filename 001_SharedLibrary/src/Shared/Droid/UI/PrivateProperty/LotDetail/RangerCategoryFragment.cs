@@ -11,27 +11,19 @@ using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
 
-using UniversalImageLoader.Core;
 
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Models;
 using BririDex.Shared.Core.UI;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Droid.Integration;
 
-using QuameFen.Shared.Core.Integration;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Models.PrivateProperty.ViolationTypes;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations;
-using QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationDetail;
-using QuameFen.Shared.Droid.UI.PrivateProperty.Properties.MarkupPropertyActivity;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolAssignment;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.LotSummary;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolSummary;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus;
-using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolLocation;
-using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.LotContacts;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.ViolationTypes;
 using Shared.Droid;
 

@@ -5,9 +5,11 @@ namespace QuameFen.Shared.Droid.UI.Common
     using Android.Views;
     using Android.Widget;
 
+    using BririDex.Shared.Droid.UI;
+
     using System;
 
-    public class RangerActivityIndicatorBuilder
+    public class RangerActivityIndicatorBuilder : ActivityIndicatorBuilder
     {
         //
         // Protected...
@@ -83,7 +85,7 @@ namespace QuameFen.Shared.Droid.UI.Common
         // Public
         //
 
-        public RangerActivityIndicatorBuilder SetTopLabel(string sText)
+        public override RangerActivityIndicatorBuilder SetTopLabel(string sText)
         {
             SetViewState(m_oTopLabel, ViewStates.Visible);
             SetTextViewText(m_oTopLabel, sText);
@@ -91,7 +93,7 @@ namespace QuameFen.Shared.Droid.UI.Common
             return this;
         }
 
-        public RangerActivityIndicatorBuilder SetBottomLabel(string sText)
+        public override RangerActivityIndicatorBuilder SetBottomLabel(string sText)
         {
             SetViewState(m_oBottomLabel, ViewStates.Visible);
             SetTextViewText(m_oBottomLabel, sText);

@@ -3,7 +3,6 @@ using Shared.Droid;
 namespace QuameFen.Shared.Droid.UI.Common
 {
     using Android.Content;
-    using Android.Database;
     using Android.Net;
     using Android.OS;
     using Android.Provider;

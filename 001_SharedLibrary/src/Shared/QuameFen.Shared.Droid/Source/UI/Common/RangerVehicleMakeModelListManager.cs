@@ -8,7 +8,6 @@ namespace QuameFen.Shared.Droid.UI.Common
     using BririDex.Shared.Core.Diagnostics;
     using BririDex.Shared.Core.Utilities;
     using BririDex.Shared.Droid.UI.Lists;
-    using QuameFen.Shared.Core.Models.Lookup;
     using QuameFen.Shared.Core.Models.LotManager;
     using System;
     using System.Collections.Generic;

@@ -7,7 +7,6 @@ using Android.OS;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Widget;
-using Java.Interop;
 using Android.Content;
 using BririDex.Shared.Core.UI.UnifiedFramework;
 using Android.Support.V4.App;
@@ -221,6 +220,11 @@ namespace BririDex.Shared.Droid.UI
 		// ----------------------------------------------
 		// VIEW UTILITIES
 		// ----------------------------------------------
+		protected string GetTextViewValue(int iResourceID)
+		{
+			return GetTextViewValue(iResourceID, "");
+		}
+
 		protected string GetTextViewValue(int iResourceID, string sDefault)
 		{
 			return GetUtilities().GetTextViewValue(this.View, iResourceID, sDefault);

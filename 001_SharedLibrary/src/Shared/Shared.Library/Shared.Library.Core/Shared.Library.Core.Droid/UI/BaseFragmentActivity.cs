@@ -14,12 +14,10 @@ using Android.OS;
 using Android.Runtime;
 using Android.Widget;
 using Android.Support.V4.App;
-using Android.Support.V4.Content;
 using Android.Content.Res;
 using Android.Views;
 using Android.Views.InputMethods;
 using Android.Net;
-using Android.Net.Wifi;
 
 using BririDex.Shared.Core.UI.UnifiedFramework;
 

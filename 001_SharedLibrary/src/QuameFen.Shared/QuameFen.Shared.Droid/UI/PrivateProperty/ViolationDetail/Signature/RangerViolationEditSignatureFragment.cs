@@ -11,6 +11,7 @@ using BririDex.Shared.Core.UI.Alert;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.UI;
 using QuameFen.Shared.CloudStorage.Common.FileSystem;
+using QuameFen.Shared.Core.FileSystem;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;

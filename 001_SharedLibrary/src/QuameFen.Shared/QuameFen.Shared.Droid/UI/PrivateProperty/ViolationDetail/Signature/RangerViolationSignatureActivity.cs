@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using Android;
 using Android.App;
 using Android.Content.PM;
 using Android.OS;

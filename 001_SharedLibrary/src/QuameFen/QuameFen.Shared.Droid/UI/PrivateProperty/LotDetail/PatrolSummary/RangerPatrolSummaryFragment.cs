@@ -10,11 +10,9 @@ using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Core.Models;
-using BririDex.Shared.Core.Models.Configuration;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Database.Configuration;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Droid.UI.Widgets;
 using BririDex.Shared.Droid.UI.ViewCoordination;
 using BririDex.Shared.Core.UI.ViewCoordination;
 

@@ -1319,6 +1319,15 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
 
 
 
+		// The lots of the session's configuration (tow destinations)
+		public async Task<QuameFen.Shared.Core.Models.Types.Lots> GetLots()
+		{
+			Logger.Trace("[ViolationModel:GetLots]");
+			return await GetConfigurationValue<QuameFen.Shared.Core.Models.Types.Lots>("LotList");
+		} // End of method GetLots
+
+
+
 		public async Task<List<ViolationType>> GetViolationTypes()
 		{
 			// LOCALS //

@@ -4,8 +4,6 @@ using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName;
-using QuameFen.Shared.Core.Database.ImageCommon;
 using Shared.Droid;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Pictures

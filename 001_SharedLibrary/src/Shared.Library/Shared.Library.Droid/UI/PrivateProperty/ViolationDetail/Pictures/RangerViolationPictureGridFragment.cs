@@ -6,8 +6,7 @@ using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName;
-using QuameFen.Shared.Core.Database.ImageCommon;
+using static QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Pictures

@@ -4,14 +4,8 @@ using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
-using Android.Support.V4.View;
-using Android.Support.V4.Widget;
 using Android.Support.V4.App;
 using Android.Content;
-using QuameFen.Shared.CloudStorage.Common.FileSystem.CloudFileName;
-using QuameFen.Shared.CloudStorage.Droid.FileSystem;
-using QuameFen.Shared.Core.Database.ImageCommon;
-using QuameFen.Shared.Core.Extensions.ImageCommon;
 using Shared.Droid;
 
 namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.Pictures

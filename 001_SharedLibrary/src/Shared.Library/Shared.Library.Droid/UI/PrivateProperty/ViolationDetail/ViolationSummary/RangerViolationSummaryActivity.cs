@@ -5,7 +5,6 @@ using Android.Views;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Droid.UI;
 using Android.Widget;
-using QuameFen.Shared.CloudStorage.Cache.PrivateProperty.Violations;
 using BririDex.Shared.Core.Utilities;
 using Shared.Droid;
 

@@ -7,11 +7,8 @@ using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.UI;
-using QuameFen.Shared.Core.Configuration;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.CloudStorage.Cache.PrivateProperty.Violations;
-using BririDex.Shared.Droid.Utilities;
 using Shared.Droid;
 
 using Object = Java.Lang.Object;

@@ -10,7 +10,6 @@ using Java.Lang;
 using Nito.AsyncEx.Synchronous;
 
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Models.Common;
 
 using QuameFen.Shared.CloudStorage.Dropbox.StorageProvider;
 using QuameFen.Shared.CloudStorage.Common.FileSystem;
@@ -76,7 +75,7 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures.UIL
 
                     try
                     {
-                        iThumbnailData = m_oDropboxProvider.GetFileThumbnail(oFileName, DropboxThumbnailSize.w1024h768).WaitAndUnwrapException();
+                        iThumbnailData = m_oDropboxProvider.GetFileThumbnail(oFileName, DropboxThumbnailSize.ExtraLarge2).WaitAndUnwrapException();
                     }
                     catch (System.Exception e)
                     {

@@ -6,26 +6,18 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Android.Support.V4.App;
-using Android.Support.V4.View;
 using Android.Graphics; 
 
-using UniversalImageLoader.Core;
 
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Models;
 using BririDex.Shared.Core.UI;
 using BririDex.Shared.Droid.UI;
-using BririDex.Shared.Droid.Integration;
 
-using QuameFen.Shared.Core.Integration;
 using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
-using QuameFen.Shared.Core.Models.PrivateProperty.ViolationTypes;
 using QuameFen.Shared.Droid.UI.Common;
-using QuameFen.Shared.Droid.UI.CameraExpandedView;
-using QuameFen.Shared.Droid.UI.Common.SignatureCapture;
 using QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations;
-using QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationDetail;
 using Shared.Droid;
 using System.Threading.Tasks;
 

@@ -10,7 +10,6 @@ using BririDex.Shared.Droid.UI;
 
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Core.Database.PrivateProperty.Lots;
 using BririDex.Shared.Core.Utilities;
 
 using Shared.Droid;

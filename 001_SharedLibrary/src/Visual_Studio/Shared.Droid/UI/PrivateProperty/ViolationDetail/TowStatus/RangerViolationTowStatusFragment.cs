@@ -4,10 +4,8 @@ using System.Threading.Tasks;
 
 using Android.App;
 using Android.Content;
-using Android.Hardware;
 using Android.OS;
 using Android.Text;
-using Android.Text.Style;
 using Android.Views;
 using Android.Widget;
 
@@ -17,12 +15,8 @@ using BririDex.Shared.Droid.UI;
 
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
-using QuameFen.Shared.Core.Utilities;
-using QuameFen.Shared.Droid.UI.Common.Image;
-using QuameFen.Shared.Droid.UI.Common.Types;
 using QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStatus;
 using QuameFen.Shared.Core.Models.Types;
-using QuameFen.Shared.Core.Database.PrivateProperty.Lots;
 using System.Runtime.CompilerServices;
 using QuameFen.Shared.Core.CodeTables;
 

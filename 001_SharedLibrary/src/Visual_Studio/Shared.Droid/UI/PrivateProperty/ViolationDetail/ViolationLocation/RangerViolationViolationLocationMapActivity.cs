@@ -6,10 +6,8 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.OS;
-using Android.Database;
 using Android.Views;
 using Android.Widget;
-using Android.Locations;
 
 using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;

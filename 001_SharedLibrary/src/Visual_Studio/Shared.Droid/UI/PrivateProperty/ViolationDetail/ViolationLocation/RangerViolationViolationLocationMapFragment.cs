@@ -7,7 +7,6 @@ using Android.App;
 using Android.Content;
 using Android.Gms.Maps;
 using Android.Gms.Maps.Model;
-using Android.Locations;
 using Android.OS;
 using Android.Support.V4.App;
 using Android.Views;
@@ -19,7 +18,6 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Utilities;
 using BririDex.Shared.Droid.UI;
 
-using QuameFen.Shared.Core.Database.PrivateProperty.Lots;
 using QuameFen.Shared.Core.Database.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.PrivateProperty.Violations;
 using QuameFen.Shared.Core.Models.Types;

@@ -7,6 +7,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Com.Nostra13.Universalimageloader.Core;
+using Com.Nostra13.Universalimageloader.Core.Assist;
 using Com.Nostra13.Universalimageloader.Core.Listener;
 
 using BririDex.Shared.Core.Diagnostics;
@@ -15,7 +16,6 @@ using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Core.Messenger;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
-using BririDex.Shared.Droid.UI.Common.DefaultActivity;
 using QuameFen.Shared.Core.Messenger;
 using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Droid.UI.Common.Pictures.UIL;

@@ -9,7 +9,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Interface.Actions;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;

@@ -8,7 +8,6 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using BririDex.Shared.Core.Diagnostics;
-using BririDex.Shared.Core.Interface.Actions;
 using BririDex.Shared.Core.UI.ViewCoordination;
 using BririDex.Shared.Droid.UI;
 using BririDex.Shared.Droid.UI.ViewCoordination;
