@@ -3,6 +3,7 @@
 // and point the app at it with RANGER_SERVICE_HOST=http://127.0.0.1:5080.
 // Every call is POST /<root>/<service>.asmx/<method> with {"<wrapper>": {payload}} and is answered
 // {"d": {"__type": ..., "ErrorInfo": {"Number": 0, "Description": ""}, ...fields}}. The work is done by RangerStore.
+// It also serves the SignalR 2 push hub at /signalr/signalr/ and POST /stub/push?session=<id> to make it PING a session (see PushHub).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -49,6 +50,7 @@ namespace RangerServer
                 oApp.Logger.LogInformation("{Path} -> {Number} {Description}", sPath, (int)oReply["ErrorInfo"]["Number"], (string)oReply["ErrorInfo"]["Description"]);
                 return Results.Content(JsonConvert.SerializeObject(new JObject { ["d"] = oReply }, oReplySettings), "application/json");
             });
+            PushHub.Map(oApp, oStore);
             return oApp;
         }
 
@@ -112,7 +114,10 @@ namespace RangerServer
             {
                 JObject oPayload = JObject.Parse(sBody).Properties().Select(o => o.Value).OfType<JObject>().FirstOrDefault() ?? new JObject();
                 lock (oStore)
+                {
+                    oStore.Calls.Add((sMethod, oPayload));
                     oReply.Merge(fMethod(oPayload));
+                }
             }
             catch (RangerError oRangerError)
             {

@@ -84,6 +84,9 @@ namespace RangerServer
 
         /// <summary>Patrol jobs assigned to the session and not yet unassigned or closed; the push hub announces them.</summary>
         public List<long> AssignedPatrolJobIDs { get; } = new List<long>();
+
+        /// <summary>Push message ids a connection in the session's group acknowledged (ackByID), in order.</summary>
+        public List<string> AcknowledgedPushIDs { get; } = new List<string>();
     }
 
     /// <summary>An error answered in the reply's ErrorInfo; Extra fields are added to the reply.</summary>
@@ -154,6 +157,15 @@ namespace RangerServer
 
         /// <summary>Raised (under the store's lock) when a patrol job is assigned to a session by saveFromSession.</summary>
         public event Action<Session, long> PatrolJobAssigned;
+
+        /// <summary>Raised (under the store's lock) when a session saves a patrol job's status: the session, the job, the session it was assigned to before (0 for none).</summary>
+        public event Action<Session, JObject, long> PatrolJobChanged;
+
+        /// <summary>Raised (under the store's lock) when a violation changes (saveStatus, update, handleTowJobStatus): the session that changed it (null when not known), the violation.</summary>
+        public event Action<Session, JObject> ViolationChanged;
+
+        /// <summary>Every call served (method name and request payload), oldest first.</summary>
+        public List<(string Method, JObject Payload)> Calls { get; } = new List<(string Method, JObject Payload)>();
 
         private long m_lNextSessionID = 5001, m_lNextViolationID = 70001, m_lNextTowJobID = 60001, m_lNextPatrolJobID = 80001, m_lNextSupplementalID = 90001, m_lNextStorageJobID = 20101, m_lNextLotRecordID = 1001;
         private readonly RangerEncryption m_oEncryption = new RangerEncryption();
@@ -347,6 +359,7 @@ namespace RangerServer
             if (oViolation.Str("status") == "CANCELLED")
                 oViolation["cancelledTime"] = DateTime.UtcNow;
             AddHistory(oViolation, oSession);
+            ViolationChanged?.Invoke(oSession, oViolation);
             return ViolationReply(oViolation);
         }
 
@@ -360,6 +373,7 @@ namespace RangerServer
                 oViolation["caseNumberTime"] = DateTime.UtcNow;
             }
             oViolation["isTowNow"] = p.Bool("isTowNow");
+            ViolationChanged?.Invoke(null, oViolation);
             return ViolationReply(oViolation);
         }
 
@@ -381,6 +395,7 @@ namespace RangerServer
             oViolation["towJobAssignedTruckNumber"] = oSession.TruckNo;
             if (!string.IsNullOrEmpty(p.Str("DriverNotes")))
                 oViolation["driverNotes"] = p.Str("DriverNotes");
+            ViolationChanged?.Invoke(oSession, oViolation);
             return Reply(new { Context = new { ThreadID = oViolation.Long("towJobID"), oSession.SessionID }, Status = new { StatusID = lStatusID, StatusTime = dStatusTime } });
         }
 
@@ -427,6 +442,7 @@ namespace RangerServer
             if (!PATROL_STATUSES.Contains(sStatus))
                 throw new RangerError(ERROR_NOT_FOUND, "Unknown patrol status " + sStatus + ".");
 
+            long lWasAssignedTo = oJob.Long("assignedSessionID");
             if (sStatus == "ASSIGNED")
                 Assign(oJob, oSession);
             else if (sStatus == "UNASSIGNED" || sStatus == "CLEAR" || sStatus == "CANCEL")
@@ -439,6 +455,7 @@ namespace RangerServer
             }
             oJob["status"] = sStatus;
             oJob["statusTime"] = oStatus.Date("statusTime") ?? DateTime.UtcNow;
+            PatrolJobChanged?.Invoke(oSession, oJob, lWasAssignedTo);
             return Reply(new { PatrolJobs = new[] { oJob } });
         }
 

@@ -1,5 +1,6 @@
 using System.IO;
 using System.Threading;
+using BririDex.Shared.Core.WebServices;
 
 namespace BririDex.Shared.Core.Communication.SignalR
 {
@@ -78,7 +79,7 @@ namespace BririDex.Shared.Core.Communication.SignalR
                 }
 
                 m_oSignalRClient                    = new SignalRClient();
-                m_oSignalRClient.HostUrl            = HostUrl;
+                m_oSignalRClient.HostUrl            = BaseService.ApplyServiceHost(HostUrl);
                 m_oSignalRClient.HostHubName        = HostHubName;
                 m_oSignalRClient.TraceWriter        = TraceWriter;
 

@@ -68,6 +68,7 @@ namespace QuameFen.Shared.Core.Communication.SignalR
                 else
                 {
                     Logger.Trace($"[{nameof(RangerSignalRManager)}:{nameof(ProcessIncomingMessage)}] Duplicate. Ignore this message.");
+                    bMessageProcessed = true;      // processed before: acknowledge it again, or the host resends it forever
                 }
 
                 // Acknowledge the message receipt...
