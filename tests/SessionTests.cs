@@ -83,7 +83,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task DriverLoginKeepsTruckAndDriverLocallyAndOnTheServer()
         {
-            long lSessionID = await Login(new DriverSessionCredentials { Company = "BEACON", Truck = "3", Driver = "21", PIN = "2121", SessionClientType = SessionClientType.PrivateProperty });
+            long lSessionID = await Login(new DriverSessionCredentials { Company = "102", Truck = "3", Driver = "21", PIN = "2121", SessionClientType = SessionClientType.PrivateProperty });
 
             Session oSession = m_oStore.Sessions[lSessionID];
             Assert.Equal(("driver21", "3", "21", 102), (oSession.Username, oSession.TruckNo, oSession.DriverNo, oSession.CompanyID));
@@ -110,7 +110,7 @@ namespace QuameFen.Tests
             int iSessions = m_oStore.Sessions.Count;
 
             Assert.Equal("Invalid password.  Please try again.", Assert.Throws<ArgumentException>(() => new UserSessionCredentials { Username = "ranger", Password = "" }.Validate()).Message);
-            Assert.Equal("Invalid PIN.  Please try again.", Assert.Throws<ArgumentException>(() => new DriverSessionCredentials { Company = "ACME", Truck = "12", Driver = "7", PIN = "" }.Validate()).Message);
+            Assert.Equal("Invalid PIN.  Please try again.", Assert.Throws<ArgumentException>(() => new DriverSessionCredentials { Company = "101", Truck = "12", Driver = "7", PIN = "" }.Validate()).Message);
             Assert.Equal(iSessions, m_oStore.Sessions.Count);
         }
 

@@ -17,6 +17,12 @@ namespace Android.App
     }
 
     [AttributeUsage(AttributeTargets.Class)]
+    /// <summary>Marks the application class (the manifest's application android:name).</summary>
+    public sealed class ApplicationAttribute : Attribute
+    {
+        public string Label { get; set; }
+    }
+
     public sealed class ActivityAttribute : Attribute
     {
         public string Label { get; set; }

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
 
 using Android.OS;
 using Android.Text;
@@ -15,6 +17,10 @@ using TinyIoC;
 
 using QuameFen.Shared.Core.Models.Dropbox;
 using QuameFen.Shared.Droid.UI.Common;
+using QuameFen.Shared.Droid.UI.Logout;
+using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
+using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
+using QuameFen.Shared.Core.Models.PrivateProperty.Properties;
 
 namespace QuameFen.Shared.Droid.UI.Main
 {
@@ -96,6 +102,58 @@ namespace QuameFen.Shared.Droid.UI.Main
 
             return oInflater.Inflate(global::Shared.Droid.Resource.Layout.ranger_main_fragment, oContainer, false);
         }
+
+        public override void UfInitializeForm(View oView, Bundle oBundle)
+        {
+            Logger.Trace("[RangerMainFragment:UfInitializeForm]");
+
+            ListView oListView = oView.FindViewById<ListView>(global::Shared.Droid.Resource.Id.ranger_main_fragment_list);
+            ListAdapter = new MainListAdapter() { AdapterContext = Activity, AdapterData = new List<MainListItem>() };
+            oListView.Adapter = ListAdapter;
+            oListView.ItemClick += async (sender, e) =>
+            {
+                if (!EventLimiter.IsEventTooSoon(oListView))
+                {
+                    Logger.Trace("[RangerMainFragment:UfInitializeForm:ItemClick] Position=" + e.Position);
+                    if (e.Position < LotList.Count)
+                    {
+                        await new PatrolModel().SetSelectedPatrolAndLot(LotList[e.Position].CompanyLotID);
+                        Activity.StartActivity(typeof(PrivateProperty.LotDetail.RangerCategoryActivity));
+                    }
+                    else
+                    {
+                        Activity.StartActivity(typeof(RangerLogoutActivity));
+                    }
+                }
+            };
+        }
+
+        public override async Task UfPopulateForm()
+        {
+            Logger.Trace("[RangerMainFragment:UfPopulateForm]");
+
+            // The session's lots with their waiting counts, then Log Out
+            PropertyModel oPropertyModel = new PropertyModel();
+            await oPropertyModel.ListLotCountsBySession();
+            LotList = await oPropertyModel.GetLots() ?? new List<Lot>();
+
+            List<MainListItem> oItems = LotList.Select((oLot, i) => new MainListItem()
+            {
+                Id = i,
+                ImageId1 = global::Shared.Droid.Resource.Drawable.ic_action_view_as_list,
+                Line1 = oLot.Name,
+                Line2 = oLot.SummaryCountWaiting + " waiting, " + oLot.SummaryCountViolation + " violations"
+            }).ToList();
+            oItems.Add(new MainListItem() { Id = oItems.Count, Line1 = "Log Out", Line2 = "End the session" });
+
+            ListAdapter.AdapterData = oItems;
+            ListAdapter.NotifyDataSetChanged();
+            Logger.Trace("[RangerMainFragment:UfPopulateForm] LotList.Count=" + LotList.Count);
+        }
+
+        protected List<Lot> LotList { get; set; } = new List<Lot>();
+
+        protected MainListAdapter ListAdapter { get; set; }
 
         #endregion
         // --------------------------------------------------

@@ -19,7 +19,7 @@ namespace BririDex.Shared.Core.Database
     /// </summary>
     public string GenerateDatabaseFilename (string sDatabaseName)
     {
-      string sFilename = Path.Combine (System.Environment.GetFolderPath (System.Environment.SpecialFolder.Personal), string.IsNullOrWhiteSpace (sDatabaseName) ? DEFAULT_DATABASE_NAME : sDatabaseName);
+      string sFilename = Path.Combine (System.Environment.GetFolderPath (System.Environment.SpecialFolder.LocalApplicationData), string.IsNullOrWhiteSpace (sDatabaseName) ? DEFAULT_DATABASE_NAME : sDatabaseName);
 
       Logger.Trace ("[SQLiteUtils:GenerateDatabaseFilename] sFilename=" + sFilename);
       return sFilename;

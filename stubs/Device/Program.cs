@@ -1,0 +1,240 @@
+// Stand-in for the phone: starts the app named by RangerApp's AndroidManifest.xml on the Android stand-in,
+// then takes commands from standard input (or from a script file given as the argument) and prints the screen after each.
+//   dotnet run --project stubs/Device [script]
+// Commands (ids are the names in Resource.Id):
+//   screen | type <id> <text> | tap <id> | check <id> | select <spinner-id> <text> | item <list-id> <index>
+//   menu <item-id> | dialog ok|cancel | back | gps <lat> <lon> | wait <ms>
+// The app's log goes to the file named by DEVICE_LOG (default: ranger-device.log in the temp folder).
+using System;
+using System.Collections.Generic;
+using Stopwatch = System.Diagnostics.Stopwatch;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Xml.Linq;
+using Android.App;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+
+namespace Device
+{
+    public static class Program
+    {
+        static readonly XNamespace AndroidNs = "http://schemas.android.com/apk/res/android";
+        static Dictionary<int, string> s_oIdNames;
+        static TextWriter s_oScreen;
+        static Type s_oApplicationType, s_oLauncherType;
+        static int s_iIntentsShown;
+
+        public static int Main(string[] args)
+        {
+            s_oScreen = Console.Out;
+            string sLog = Environment.GetEnvironmentVariable("DEVICE_LOG") ?? Path.Combine(Path.GetTempPath(), "ranger-device.log");
+            Console.SetOut(TextWriter.Synchronized(new StreamWriter(sLog) { AutoFlush = true }));
+
+            ReadManifest(Assembly.Load("RangerApp"));
+            s_oIdNames = s_oLauncherType.Assembly.GetType("Shared.Droid.Resource+Id").GetFields()
+                .GroupBy(f => (int)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
+
+            ActivityHost.Start((Application)Activator.CreateInstance(s_oApplicationType, IntPtr.Zero, JniHandleOwnership.DoNotTransfer), s_oLauncherType);
+            Print();
+
+            TextReader oInput = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+            string sLine;
+            while ((sLine = oInput.ReadLine()) != null)
+            {
+                sLine = sLine.Trim();
+                if (sLine.Length == 0 || sLine.StartsWith("#"))
+                {
+                    continue;
+                }
+                s_oScreen.WriteLine("> " + sLine);
+                try
+                {
+                    Execute(sLine.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries));
+                }
+                catch (Exception e)
+                {
+                    s_oScreen.WriteLine("! " + e.Message);
+                }
+                Print();
+            }
+            return 0;
+        }
+
+        /// <summary>The application class and the MAIN/LAUNCHER activity, as the Android system finds them.</summary>
+        static void ReadManifest(Assembly oApp)
+        {
+            XDocument oManifest = XDocument.Load(oApp.GetManifestResourceStream("AndroidManifest.xml"));
+            XElement oApplication = oManifest.Root.Element("application");
+            ActivityHost.PackageName = (string)oManifest.Root.Attribute("package");
+            ActivityHost.PackageInfo.VersionName = (string)oManifest.Root.Attribute(AndroidNs + "versionName");
+            s_oApplicationType = FindType((string)oApplication.Attribute(AndroidNs + "name"));
+            s_oLauncherType = FindType(oApplication.Elements("activity")
+                .First(a => a.Descendants("action").Any(x => (string)x.Attribute(AndroidNs + "name") == "android.intent.action.MAIN"))
+                .Attribute(AndroidNs + "name").Value);
+        }
+
+        static Type FindType(string sName) =>
+            AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(sName)).FirstOrDefault(t => t != null)
+            ?? Assembly.Load("Shared.Droid").GetType(sName, true);
+
+        static void Execute(string[] sWords)
+        {
+            string sArg = sWords.Length > 1 ? sWords[1] : "";
+            string sRest = sWords.Length > 2 ? sWords[2] : "";
+            switch (sWords[0])
+            {
+                case "screen":
+                    break;
+                case "type":
+                    ActivityHost.Run(() => { View<TextView>(sArg).Text = sRest; });
+                    break;
+                case "tap":
+                    ActivityHost.Run(() => View<View>(sArg).PerformClick());
+                    break;
+                case "check":
+                    ActivityHost.Run(() => { CompoundButton oButton = View<CompoundButton>(sArg); if (!oButton.Checked) oButton.PerformClick(); });
+                    break;
+                case "select":
+                    ActivityHost.Run(() =>
+                    {
+                        AdapterView oSpinner = View<AdapterView>(sArg);
+                        int iIndex = Enumerable.Range(0, oSpinner.ChildCount).FirstOrDefault(i => Texts(oSpinner.GetChildAt(i)).Contains(sRest), -1);
+                        if (iIndex < 0)
+                        {
+                            throw new ArgumentException("no item '" + sRest + "' in " + sArg);
+                        }
+                        oSpinner.SetSelection(iIndex);
+                    });
+                    break;
+                case "item":
+                    ActivityHost.Run(() => View<AdapterView>(sArg).PerformItemClick(int.Parse(sRest.Length > 0 ? sRest : "0")));
+                    break;
+                case "menu":
+                    if (!ActivityHost.SelectMenuItem(IdOf(sArg)))
+                    {
+                        throw new ArgumentException("no menu item " + sArg);
+                    }
+                    break;
+                case "dialog":
+                    ActivityHost.Run(() => ((AlertDialog)ActivityHost.Dialogs.Last()).PerformClick(sArg != "cancel"));
+                    break;
+                case "back":
+                    ActivityHost.Back();
+                    break;
+                case "gps":
+                    Xamarin.Essentials.Geolocation.Current = new Xamarin.Essentials.Location(double.Parse(sArg), double.Parse(sRest));
+                    break;
+                case "wait":
+                    Thread.Sleep(int.Parse(sArg));
+                    break;
+                default:
+                    throw new ArgumentException("unknown command " + sWords[0]);
+            }
+        }
+
+        static int IdOf(string sName) => s_oIdNames.FirstOrDefault(p => p.Value == sName, new KeyValuePair<int, string>(0, null)).Key is int iId && iId != 0
+            ? iId : throw new ArgumentException("no id " + sName);
+
+        static T View<T>(string sName) where T : View =>
+            ActivityHost.CurrentActivity?.FindViewById(IdOf(sName)) as T ?? throw new ArgumentException("no " + typeof(T).Name + " " + sName + " on screen");
+
+        /// <summary>Prints the screen once the app has settled (nothing changed for a second, at most 20 s); reopens the app when it closed.</summary>
+        static void Print()
+        {
+            string sScreen = null;
+            Stopwatch oClock = Stopwatch.StartNew();
+            for (int iStable = 0; iStable < 5 && oClock.ElapsedMilliseconds < 20000; )
+            {
+                Thread.Sleep(200);
+                string sNow = ActivityHost.Run(Render);
+                iStable = sNow == sScreen ? iStable + 1 : 0;
+                sScreen = sNow;
+                if (ActivityHost.CurrentActivity == null)
+                {
+                    s_oScreen.WriteLine("(the app closed; opening it again)");
+                    ActivityHost.Run(() => ActivityHost.Application.StartActivity(new Android.Content.Intent(ActivityHost.Application, s_oLauncherType)));
+                }
+            }
+            s_oScreen.Write(sScreen);
+            s_oScreen.Flush();
+            s_iIntentsShown = ActivityHost.Intents.Count;
+        }
+
+        static string Render()
+        {
+            StringBuilder sb = new StringBuilder();
+            Activity oActivity = ActivityHost.CurrentActivity;
+            sb.AppendLine("=== " + ActivityHost.Title + " (" + oActivity?.GetType().Name + ") ===");
+            if (oActivity != null)
+            {
+                Render(oActivity.FindViewById(global::Android.Resource.Id.Content), sb);
+            }
+            foreach (Dialog oDialog in ActivityHost.Dialogs)
+            {
+                AlertDialog oAlert = oDialog as AlertDialog;
+                sb.AppendLine("[dialog] " + oAlert?.Title + ": " + oAlert?.Message + "  [" + oAlert?.PositiveButton + "|" + oAlert?.NegativeButton + "]");
+            }
+            foreach (Android.Content.Intent oIntent in ActivityHost.Intents.Skip(s_iIntentsShown))
+            {
+                sb.AppendLine("[intent] " + oIntent.Action + " " + oIntent.Data + " " + string.Join(" ", oIntent.Extras.Select(p => p.Key + "=" + p.Value)));
+            }
+            return sb.ToString();
+        }
+
+        static void Render(View oView, StringBuilder sb)
+        {
+            if (oView == null || oView.Visibility != ViewStates.Visible)
+            {
+                return;
+            }
+            s_oIdNames.TryGetValue(oView.Id, out string sName);
+            string sState = oView switch
+            {
+                CompoundButton b => (b.Checked ? "[x] " : "[ ] ") + b.Text,
+                Spinner s => "= " + (s.SelectedItemPosition >= 0 && s.SelectedItemPosition < s.ChildCount ? Texts(s.GetChildAt(s.SelectedItemPosition)) : ""),
+                AdapterView a => a.ChildCount + " rows",
+                EditText e => "\"" + e.Text + "\"" + (e.Text.Length == 0 && e.Hint != null ? " (" + e.Hint + ")" : ""),
+                TextView t => t.Text,
+                _ => null,
+            };
+            if (sName != null && (sState != null || oView is not ViewGroup))
+            {
+                sb.AppendLine("  " + sName + " " + oView.GetType().Name + (oView.Enabled ? "" : " (disabled)") + (sState != null ? " " + sState : ""));
+            }
+            if (oView is AdapterView oList && oView is not Spinner)
+            {
+                for (int i = 0; i < oList.ChildCount; i++)
+                {
+                    sb.AppendLine("    [" + i + "] " + Texts(oList.GetChildAt(i)));
+                }
+            }
+            else if (oView is ViewGroup oGroup && oView is not Spinner)
+            {
+                for (int i = 0; i < oGroup.ChildCount; i++)
+                {
+                    Render(oGroup.GetChildAt(i), sb);
+                }
+            }
+        }
+
+        /// <summary>The texts shown in a view and its visible children, joined.</summary>
+        static string Texts(View oView)
+        {
+            if (oView == null || oView.Visibility != ViewStates.Visible)
+            {
+                return "";
+            }
+            if (oView is TextView oText)
+            {
+                return oText.Text;
+            }
+            ViewGroup oGroup = oView as ViewGroup;
+            return oGroup == null ? "" : string.Join(" | ", Enumerable.Range(0, oGroup.ChildCount).Select(i => Texts(oGroup.GetChildAt(i))).Where(s => s.Length > 0));
+        }
+    }
+}

@@ -1,0 +1,110 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace QuameFen.Tests
+{
+    /// <summary>
+    /// The screens driven as a user drives them: the device program (a phone of its own, with its own storage) runs the app against the server stand-in.
+    /// </summary>
+    public class DeviceTests : IClassFixture<RangerServerFixture>
+    {
+        private readonly RangerServerFixture m_oServer;
+
+        public DeviceTests(RangerServerFixture oServer)
+        {
+            m_oServer = oServer;
+        }
+
+        /// <summary>Runs the device on a new phone with the steps (a command, or an action run once the screen of the commands before it is printed), and returns what it printed.</summary>
+        private string Device(params object[] oSteps)
+        {
+            string sPhone = Directory.CreateTempSubdirectory("phone").FullName;
+            ProcessStartInfo oStart = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Device.dll"))
+            {
+                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
+            };
+            oStart.Environment["HOME"] = oStart.Environment["XDG_DATA_HOME"] = sPhone;
+            oStart.Environment["DEVICE_LOG"] = Path.Combine(sPhone, "device.log");
+            oStart.Environment["RANGER_SERVICE_HOST"] = m_oServer.Url;
+            StringBuilder sbOutput = new StringBuilder();
+            using Process oDevice = Process.Start(oStart);
+            oDevice.OutputDataReceived += (sender, e) => { lock (sbOutput) sbOutput.AppendLine(e.Data); };
+            oDevice.BeginOutputReadLine();
+            int iSent = 0;
+            foreach (object oStep in oSteps)
+            {
+                if (oStep is Action fStep)
+                {
+                    SpinWait.SpinUntil(() => { lock (sbOutput) { string s = sbOutput.ToString(); return s.Split("\n> ").Length > iSent && s.LastIndexOf("===") > s.LastIndexOf("\n> "); } }, 60000);
+                    fStep();
+                }
+                else
+                {
+                    oDevice.StandardInput.WriteLine((string)oStep);
+                    iSent++;
+                }
+            }
+            oDevice.StandardInput.Close();
+            oDevice.WaitForExit();
+            return sbOutput.ToString();
+        }
+
+        /// <summary>The screen printed after the last command.</summary>
+        private static string Last(string sOutput) => sOutput.Substring(sOutput.LastIndexOf("\n> ") + 1);
+
+        private static readonly string[] UserLogin = { "type login_fragment_username_edit ranger", "type login_fragment_password_edit ranger123", "tap login_fragment_login_button" };
+
+        [Fact]
+        public void UserLogsInAndMainListsTheSessionLotsWithCounts()
+        {
+            string sScreen = Last(Device(UserLogin[0], UserLogin[1], UserLogin[2]));
+
+            Assert.Contains("(RangerMainActivity)", sScreen);
+            Assert.Contains("[0] Oak Tower - Resident Lot | 0 waiting, 0 violations", sScreen);
+            Assert.Contains("[3] Log Out", sScreen);
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheServerMessageAndEmptyFieldIsRefused()
+        {
+            string sOutput = Device("type login_fragment_username_edit ranger", "type login_fragment_password_edit nope", "tap login_fragment_login_button",
+                "dialog ok", "type login_fragment_username_edit", "tap login_fragment_login_button");
+
+            Assert.Contains("[dialog] Login Failure: Invalid username or password.", sOutput);
+            Assert.Contains("[dialog] Login Error: Invalid username.  Please try again.", Last(sOutput));
+            Assert.DoesNotContain("RangerMainActivity", sOutput);
+        }
+
+        [Fact]
+        public void DriverLogsIn()
+        {
+            string sScreen = Last(Device("check login_fragment_radio_driver", "type login_fragment_company_edit 102", "type login_fragment_truck_edit 3",
+                "type login_fragment_driver_edit 21", "type login_fragment_pin_edit 2121", "tap login_fragment_login_button"));
+
+            Assert.Contains("(RangerMainActivity)", sScreen);
+            Assert.Contains("[1] Log Out", sScreen);
+        }
+
+        [Fact]
+        public void LogoutFromMainReturnsToLogin()
+        {
+            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], "item ranger_main_fragment_list 3", "tap logout_fragment_logout_button");
+
+            Assert.Contains("logout_fragment_logout_text TextView You have been logged out.", sOutput);
+            Assert.Contains("(RangerLoginActivity)", Last(sOutput));
+        }
+
+        [Fact]
+        public void LogoutOfASessionClosedOnTheServerIsForced()
+        {
+            Action fCloseSessions = () => { lock (m_oServer.Store) foreach (var oSession in m_oServer.Store.Sessions.Values) oSession.ClosedTime = DateTime.UtcNow; };
+            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], fCloseSessions, "item ranger_main_fragment_list 3");
+
+            Assert.Contains("Your session has ended. You have been logged out.", Last(sOutput));
+        }
+    }
+}
