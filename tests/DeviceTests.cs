@@ -8,19 +8,12 @@ using Xunit;
 namespace QuameFen.Tests
 {
     /// <summary>
-    /// The screens driven as a user drives them: the device program (a phone of its own, with its own storage) runs the app against the server stand-in.
+    /// Runs the device program (a phone of its own, with its own storage) against a server, as a user drives it.
     /// </summary>
-    public class DeviceTests : IClassFixture<RangerServerFixture>
+    public static class DeviceRunner
     {
-        private readonly RangerServerFixture m_oServer;
-
-        public DeviceTests(RangerServerFixture oServer)
-        {
-            m_oServer = oServer;
-        }
-
         /// <summary>Runs the device on a new phone with the steps (a command, or an action run once the screen of the commands before it is printed), and returns what it printed.</summary>
-        private string Device(params object[] oSteps)
+        public static string Run(string sServerUrl, params object[] oSteps)
         {
             string sPhone = Directory.CreateTempSubdirectory("phone").FullName;
             ProcessStartInfo oStart = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Device.dll"))
@@ -29,7 +22,7 @@ namespace QuameFen.Tests
             };
             oStart.Environment["HOME"] = oStart.Environment["XDG_DATA_HOME"] = sPhone;
             oStart.Environment["DEVICE_LOG"] = Path.Combine(sPhone, "device.log");
-            oStart.Environment["RANGER_SERVICE_HOST"] = m_oServer.Url;
+            oStart.Environment["RANGER_SERVICE_HOST"] = sServerUrl;
             StringBuilder sbOutput = new StringBuilder();
             using Process oDevice = Process.Start(oStart);
             oDevice.OutputDataReceived += (sender, e) => { lock (sbOutput) sbOutput.AppendLine(e.Data); };
@@ -54,9 +47,28 @@ namespace QuameFen.Tests
         }
 
         /// <summary>The screen printed after the last command.</summary>
-        private static string Last(string sOutput) => sOutput.Substring(sOutput.LastIndexOf("\n> ") + 1);
+        public static string Last(string sOutput) => sOutput.Substring(sOutput.LastIndexOf("\n> ") + 1);
 
-        private static readonly string[] UserLogin = { "type login_fragment_username_edit ranger", "type login_fragment_password_edit ranger123", "tap login_fragment_login_button" };
+        public static readonly string[] UserLogin = { "type login_fragment_username_edit ranger", "type login_fragment_password_edit ranger123", "tap login_fragment_login_button" };
+    }
+
+    /// <summary>
+    /// The screens driven as a user drives them: the device program (a phone of its own, with its own storage) runs the app against the server stand-in.
+    /// </summary>
+    public class DeviceTests : IClassFixture<RangerServerFixture>
+    {
+        private readonly RangerServerFixture m_oServer;
+
+        public DeviceTests(RangerServerFixture oServer)
+        {
+            m_oServer = oServer;
+        }
+
+        private string Device(params object[] oSteps) => DeviceRunner.Run(m_oServer.Url, oSteps);
+
+        private static string Last(string sOutput) => DeviceRunner.Last(sOutput);
+
+        private static readonly string[] UserLogin = DeviceRunner.UserLogin;
 
         [Fact]
         public void UserLogsInAndMainListsTheSessionLotsWithCounts()
