@@ -8,6 +8,7 @@ using TinyIoC;
 using BririDex.Shared.Core.Database;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.Diagnostics;
+using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.UI.Alert;
 using BririDex.Shared.Droid.App;
 using BririDex.Shared.Droid.UI.Alert;
@@ -68,6 +69,8 @@ namespace QuameFen.Ranger
 			RegisterModels();
 
 			RegisterBackgroundModels();
+
+			new RangerMigrator().UpdateApplication(TinyIoCContainer.Current.Resolve<IPlatformApplicationInfo>());
 		}
 
 		protected override void RegisterLogger()
@@ -75,6 +78,11 @@ namespace QuameFen.Ranger
 			base.RegisterLogger();
 
 			QuameFen.Shared.CloudStorage.Common.Diagnostics.Logger.Loggers.Add(new CloudStorageLogger());
+		}
+
+		protected override int GetPreferencesXmlResourceId()
+		{
+			return global::Shared.Droid.Resource.Xml.ranger_preferences;
 		}
 
 		protected override void RegisterAlerts()

@@ -77,7 +77,7 @@ namespace QuameFen.Tests
 
             Assert.Contains("(RangerMainActivity)", sScreen);
             Assert.Contains("[0] Oak Tower - Resident Lot | 0 waiting, 0 violations", sScreen);
-            Assert.Contains("[3] Log Out", sScreen);
+            Assert.Contains("[5] Log Out", sScreen);
         }
 
         [Fact]
@@ -98,13 +98,13 @@ namespace QuameFen.Tests
                 "type login_fragment_driver_edit 21", "type login_fragment_pin_edit 2121", "tap login_fragment_login_button"));
 
             Assert.Contains("(RangerMainActivity)", sScreen);
-            Assert.Contains("[1] Log Out", sScreen);
+            Assert.Contains("[3] Log Out", sScreen);
         }
 
         [Fact]
         public void LogoutFromMainReturnsToLogin()
         {
-            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], "item ranger_main_fragment_list 3", "tap logout_fragment_logout_button");
+            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], "item ranger_main_fragment_list 5", "tap logout_fragment_logout_button");
 
             Assert.Contains("logout_fragment_logout_text TextView You have been logged out.", sOutput);
             Assert.Contains("(RangerLoginActivity)", Last(sOutput));
@@ -114,7 +114,7 @@ namespace QuameFen.Tests
         public void LogoutOfASessionClosedOnTheServerIsForced()
         {
             Action fCloseSessions = () => { lock (m_oServer.Store) foreach (var oSession in m_oServer.Store.Sessions.Values) oSession.ClosedTime = DateTime.UtcNow; };
-            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], fCloseSessions, "item ranger_main_fragment_list 3");
+            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], fCloseSessions, "item ranger_main_fragment_list 5");
 
             Assert.Contains("Your session has ended. You have been logged out.", Last(sOutput));
         }

@@ -1,4 +1,7 @@
+using Android.Content;
+
 using BririDex.Shared.Core.Diagnostics;
+using BririDex.Shared.Droid.UI;
 
 using QuameFen.Shared.Droid.UI.Login;
 
@@ -14,6 +17,21 @@ namespace QuameFen.Ranger.UI
 			Logger.Trace("[RangerUserDriverLoginFragment:RangerUserDriverLoginFragment]");
 
 			LoginType = LoginViewType.ContentUser;
+		}
+
+		/// <summary>
+		/// The Settings menu item: the app's preferences (RangerApplication.GetPreferencesXmlResourceId), kept by AndroidSettings.
+		/// </summary>
+		protected override bool HandleActionBarMenuSettings()
+		{
+			Logger.Trace("[RangerUserDriverLoginFragment:HandleActionBarMenuSettings]");
+
+			Intent oIntent = new Intent(Activity, typeof(BasePreferenceActivity));
+			oIntent.PutExtra(BasePreferenceActivity.INTENT_PARAMETER_TITLE_RESOURCE_ID, global::Shared.Droid.Resource.String.ranger_general_app_name);
+			oIntent.PutExtra(BasePreferenceActivity.INTENT_PARAMETER_PREFERENCE_RESOURCE_ID, global::Shared.Droid.Resource.Xml.ranger_preferences);
+			Activity.StartActivity(oIntent);
+
+			return true;
 		}
 	}
 }

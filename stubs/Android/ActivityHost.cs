@@ -38,8 +38,11 @@ namespace Android.App
 
         public static PackageInfo PackageInfo { get; } = new PackageInfo();
 
-        /// <summary>The app's private files folder (Context.FilesDir); external files go in its "external" folder.</summary>
-        public static string FilesDir { get; set; } = Path.Combine(Path.GetTempPath(), "android-host", "files");
+        /// <summary>
+        /// The app's private files folder (Context.FilesDir), the phone's local application data folder as on Xamarin.Android (under XDG_DATA_HOME or HOME);
+        /// external files go in its "external" folder, the shared preferences in its "shared_prefs" folder.
+        /// </summary>
+        public static string FilesDir { get; set; } = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create);
 
         public static bool IsUiThread => Thread.CurrentThread == s_oUiThread;
 

@@ -136,6 +136,12 @@ namespace Android.App
             LayoutInflater.Inflate(layoutResID, m_oContent, true);
         }
 
+        public void SetContentView(View view)
+        {
+            m_oContent.RemoveAllViews();
+            m_oContent.AddView(view);
+        }
+
         public View FindViewById(int id) => m_oContent.FindViewById(id);
 
         public T FindViewById<T>(int id) where T : View => m_oContent.FindViewById<T>(id);

@@ -195,13 +195,30 @@ namespace Android.Content
         void OnSharedPreferenceChanged(ISharedPreferences sharedPreferences, string key);
     }
 
-    /// <summary>Preferences kept in memory; an editor's changes land on Apply or Commit and are announced to the listeners.</summary>
+    /// <summary>
+    /// Preferences kept in a file of the app's files folder, as Android keeps them (shared_prefs/&lt;package&gt;_preferences.xml, a map of string, int and boolean entries),
+    /// so they outlast a restart; an editor's changes land on Apply or Commit, are written, and are announced to the listeners.
+    /// </summary>
     internal class SharedPreferences : Java.Lang.Object, ISharedPreferences
     {
+        private static readonly Lazy<SharedPreferences> s_oDefault = new Lazy<SharedPreferences>(() =>
+            new SharedPreferences(Path.Combine(App.ActivityHost.FilesDir, "shared_prefs", App.ActivityHost.PackageName + "_preferences.xml")));
+
+        private readonly string m_sFile;
         private readonly Dictionary<string, object> m_oValues = new Dictionary<string, object>();
         private readonly List<ISharedPreferencesOnSharedPreferenceChangeListener> m_oListeners = new List<ISharedPreferencesOnSharedPreferenceChangeListener>();
 
-        public static SharedPreferences Default { get; } = new SharedPreferences();
+        private SharedPreferences(string file)
+        {
+            m_sFile = file;
+            foreach (XElement oEntry in File.Exists(file) ? XDocument.Load(file).Root.Elements() : Enumerable.Empty<XElement>())
+            {
+                string sValue = (string)oEntry.Attribute("value");
+                m_oValues[(string)oEntry.Attribute("name")] = oEntry.Name.LocalName == "int" ? int.Parse(sValue) : oEntry.Name.LocalName == "boolean" ? bool.Parse(sValue) : (object)oEntry.Value;
+            }
+        }
+
+        public static SharedPreferences Default => s_oDefault.Value;
 
         public IDictionary<string, object> All
         {
@@ -260,6 +277,10 @@ namespace Android.Content
                     {
                         m_oOwner.m_oValues[oChange.Key] = oChange.Value;
                     }
+                    Directory.CreateDirectory(Path.GetDirectoryName(m_oOwner.m_sFile));
+                    new XElement("map", m_oOwner.m_oValues.Select(p => p.Value is int || p.Value is bool
+                        ? new XElement(p.Value is int ? "int" : "boolean", new XAttribute("name", p.Key), new XAttribute("value", p.Value.ToString().ToLowerInvariant()))
+                        : new XElement("string", new XAttribute("name", p.Key), (string)p.Value))).Save(m_oOwner.m_sFile);
                 }
                 foreach (string sKey in m_oChanges.Keys)
                 {
@@ -350,6 +371,15 @@ namespace Android.Content.Res
         {
             Load();
             return name != null && s_oValues.TryGetValue(type + "/" + name, out string sValue) ? sValue : null;
+        }
+
+        /// <summary>The items of a string-array in values, by reference (@array/x).</summary>
+        public static string[] Array(string reference)
+        {
+            Load();
+            string sName = reference?.Substring(reference.IndexOf('/') + 1);
+            return s_oFiles.Keys.Where(n => n.StartsWith("values/")).SelectMany(n => Xml(n).Elements("string-array"))
+                .Where(e => (string)e.Attribute("name") == sName).SelectMany(e => e.Elements("item")).Select(e => Unescape(e.Value)).ToArray();
         }
 
         /// <summary>Android's string unescaping: surrounding quotes dropped, \n, \' and \" resolved.</summary>

@@ -1,4 +1,5 @@
-// Stand-in for Android.Preferences of Xamarin.Android: in-memory shared preferences and a preference screen built from the project's xml/*.xml.
+// Stand-in for Android.Preferences of Xamarin.Android: the default shared preferences (kept in the app's files folder) and a preference screen built from the project's xml/*.xml.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
@@ -52,6 +53,9 @@ namespace Android.Preferences
 
         public ISharedPreferences SharedPreferences => Content.SharedPreferences.Default;
 
+        /// <summary>The view that shows and changes the value on the preference screen, named by the key (its content description); none for a plain preference.</summary>
+        internal virtual View CreateView(Context context) => null;
+
         internal static Preference Create(XElement element)
         {
             switch (element.Name.LocalName)
@@ -78,6 +82,9 @@ namespace Android.Preferences
 
         public Preference GetPreference(int index) => m_oPreferences[index];
 
+        internal List<View> Views(Context context) =>
+            m_oPreferences.SelectMany(p => p is PreferenceGroup oGroup ? oGroup.Views(context) : new List<View> { p.CreateView(context) }).Where(v => v != null).ToList();
+
         internal Preference Find(string key) =>
             m_oPreferences.FirstOrDefault(p => p.Key == key) ?? m_oPreferences.OfType<PreferenceGroup>().Select(g => g.Find(key)).FirstOrDefault(p => p != null);
     }
@@ -96,14 +103,29 @@ namespace Android.Preferences
         }
     }
 
-    /// <summary>Its entry is the stored value.</summary>
+    /// <summary>Its entry is the android:entries text of the stored android:entryValues value; on the screen a spinner of the entries (as a drop-down preference) stores the value chosen.</summary>
     public class ListPreference : Preference
     {
+        private readonly string[] m_sEntries;
+        private readonly string[] m_sValues;
+
         internal ListPreference(XElement element) : base(element)
         {
+            m_sEntries = ResourceTable.Array(LayoutInflater.Attribute(element, "entries"));
+            m_sValues = ResourceTable.Array(LayoutInflater.Attribute(element, "entryValues"));
         }
 
-        public string Entry => SharedPreferences.GetString(Key, null);
+        public string Entry => Array.IndexOf(m_sValues, SharedPreferences.GetString(Key, null)) is int i && i >= 0 ? m_sEntries[i] : null;
+
+        internal override View CreateView(Context context)
+        {
+            var oSpinner = new Spinner(context) { ContentDescription = Key };
+            oSpinner.Adapter = new SimpleAdapter(context, m_sEntries.Select(s => (IDictionary<string, object>)new Dictionary<string, object> { { "entry", s } }).ToList(),
+                Android.Resource.Layout.SimpleSpinnerDropDownItem, new[] { "entry" }, new[] { Android.Resource.Id.Text1 });
+            oSpinner.SetSelection(Math.Max(0, Array.IndexOf(m_sValues, SharedPreferences.GetString(Key, null))));
+            oSpinner.ItemSelected += (sender, e) => SharedPreferences.Edit().PutString(Key, m_sValues[e.Position]).Commit();
+            return oSpinner;
+        }
     }
 
     public class EditTextPreference : Preference
@@ -127,13 +149,18 @@ namespace Android.Preferences
         public EditText EditText { get; }
     }
 
-    /// <summary>Shows the preferences of an xml resource (PreferenceScreen); their values are the default shared preferences.</summary>
+    /// <summary>Shows the preferences of an xml resource (PreferenceScreen), each by its view; their values are the default shared preferences.</summary>
     public class PreferenceActivity : Android.App.Activity
     {
         public PreferenceScreen PreferenceScreen { get; private set; }
 
-        public void AddPreferencesFromResource(int preferencesResId) =>
+        public void AddPreferencesFromResource(int preferencesResId)
+        {
             PreferenceScreen = new PreferenceScreen(ResourceTable.Xml("xml", ResourceTable.Name("Xml", preferencesResId)));
+            var oList = new LinearLayout(this);
+            PreferenceScreen.Views(this).ForEach(oList.AddView);
+            SetContentView(oList);
+        }
 
         public Preference FindPreference(string key) => PreferenceScreen?.Find(key);
     }

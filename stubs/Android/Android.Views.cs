@@ -49,6 +49,9 @@ namespace Android.Views
 
         public Java.Lang.Object Tag { get; set; }
 
+        /// <summary>The view's name for accessibility (and for the device when the view has no resource id, e.g. a preference's view: its key).</summary>
+        public string ContentDescription { get; set; }
+
         /// <summary>The background resource (a drawable or colour id) or colour last set.</summary>
         public object Background { get; private set; }
 

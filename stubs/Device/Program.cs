@@ -1,7 +1,7 @@
 // Stand-in for the phone: starts the app named by RangerApp's AndroidManifest.xml on the Android stand-in,
 // then takes commands from standard input (or from a script file given as the argument) and prints the screen after each.
 //   dotnet run --project stubs/Device [script]
-// Commands (ids are the names in Resource.Id):
+// Commands (ids are the names in Resource.Id; a view without one, such as a preference's, goes by its content description):
 //   screen | type <id> <text> | tap <id> | check <id> | select <spinner-id> <text> | item <list-id> <index>
 //   menu <item-id> | dialog ok|cancel | back | gps <lat> <lon> | wait <ms>
 // The app's log goes to the file named by DEVICE_LOG (default: ranger-device.log in the temp folder).
@@ -141,7 +141,12 @@ namespace Device
             ? iId : throw new ArgumentException("no id " + sName);
 
         static T View<T>(string sName) where T : View =>
-            ActivityHost.CurrentActivity?.FindViewById(IdOf(sName)) as T ?? throw new ArgumentException("no " + typeof(T).Name + " " + sName + " on screen");
+            (s_oIdNames.ContainsValue(sName) ? ActivityHost.CurrentActivity?.FindViewById(IdOf(sName)) : Described(ActivityHost.CurrentActivity?.FindViewById(global::Android.Resource.Id.Content), sName)) as T
+            ?? throw new ArgumentException("no " + typeof(T).Name + " " + sName + " on screen");
+
+        /// <summary>The view (or child of it) whose content description is the name.</summary>
+        static View Described(View oView, string sName) => oView == null || oView.ContentDescription == sName ? oView
+            : oView is ViewGroup oGroup ? Enumerable.Range(0, oGroup.ChildCount).Select(i => Described(oGroup.GetChildAt(i), sName)).FirstOrDefault(v => v != null) : null;
 
         /// <summary>Prints the screen once the app has settled (nothing changed for a second, at most 20 s); reopens the app when it closed.</summary>
         static void Print()
@@ -192,7 +197,7 @@ namespace Device
             {
                 return;
             }
-            s_oIdNames.TryGetValue(oView.Id, out string sName);
+            string sName = s_oIdNames.TryGetValue(oView.Id, out string sIdName) ? sIdName : oView.ContentDescription;
             string sState = oView switch
             {
                 CompoundButton b => (b.Checked ? "[x] " : "[ ] ") + b.Text,

@@ -16,6 +16,8 @@ using BririDex.Shared.Droid.UI.Lists;
 using TinyIoC;
 
 using QuameFen.Shared.Core.Models.Dropbox;
+using QuameFen.Shared.Droid.UI.AppAlerts;
+using QuameFen.Shared.Droid.UI.AppEvents;
 using QuameFen.Shared.Droid.UI.Common;
 using QuameFen.Shared.Droid.UI.Logout;
 using QuameFen.Shared.Core.Database.PrivateProperty.Properties;
@@ -120,6 +122,14 @@ namespace QuameFen.Shared.Droid.UI.Main
                         await new PatrolModel().SetSelectedPatrolAndLot(LotList[e.Position].CompanyLotID);
                         Activity.StartActivity(typeof(PrivateProperty.LotDetail.RangerCategoryActivity));
                     }
+                    else if (e.Position == LotList.Count)
+                    {
+                        Activity.StartActivity(typeof(RangerAppAlertsActivity));
+                    }
+                    else if (e.Position == LotList.Count + 1)
+                    {
+                        Activity.StartActivity(typeof(RangerAppEventsActivity));
+                    }
                     else
                     {
                         Activity.StartActivity(typeof(RangerLogoutActivity));
@@ -132,7 +142,7 @@ namespace QuameFen.Shared.Droid.UI.Main
         {
             Logger.Trace("[RangerMainFragment:UfPopulateForm]");
 
-            // The session's lots with their waiting counts, then Log Out
+            // The session's lots with their waiting counts, the app's alerts and events, then Log Out
             PropertyModel oPropertyModel = new PropertyModel();
             await oPropertyModel.ListLotCountsBySession();
             LotList = await oPropertyModel.GetLots() ?? new List<Lot>();
@@ -144,6 +154,8 @@ namespace QuameFen.Shared.Droid.UI.Main
                 Line1 = oLot.Name,
                 Line2 = oLot.SummaryCountWaiting + " waiting, " + oLot.SummaryCountViolation + " violations"
             }).ToList();
+            oItems.Add(new MainListItem() { Id = oItems.Count, ImageId1 = global::Shared.Droid.Resource.Drawable.ic_action_view_as_list, Line1 = "App Alerts", Line2 = "Alerts raised on this device" });
+            oItems.Add(new MainListItem() { Id = oItems.Count, ImageId1 = global::Shared.Droid.Resource.Drawable.ic_action_view_as_list, Line1 = "App Events", Line2 = "Events logged on this device" });
             oItems.Add(new MainListItem() { Id = oItems.Count, Line1 = "Log Out", Line2 = "End the session" });
 
             ListAdapter.AdapterData = oItems;
