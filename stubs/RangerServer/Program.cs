@@ -4,6 +4,7 @@
 // Every call is POST /<root>/<service>.asmx/<method> with {"<wrapper>": {payload}} and is answered
 // {"d": {"__type": ..., "ErrorInfo": {"Number": 0, "Description": ""}, ...fields}}. The work is done by RangerStore.
 // It also serves the SignalR 2 push hub at /signalr/signalr/ and POST /stub/push?session=<id> to make it PING a session (see PushHub).
+// POST /stub/offline?seconds=<n> makes the web services answer 503 for n seconds, as a server that is down (the store is kept).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,8 @@ namespace RangerServer
                 string sPath = oContext.Request.Path.Value.TrimEnd('/');
                 if (!oMethods.TryGetValue(sPath, out Func<JObject, JObject> fMethod))
                     return Results.NotFound();
+                if (DateTime.UtcNow < oStore.RefuseCallsUntil)
+                    return Results.StatusCode(503);
 
                 string sMethod = sPath.Substring(sPath.LastIndexOf('/') + 1);
                 string sBody = await new StreamReader(oContext.Request.Body).ReadToEndAsync();
@@ -50,6 +53,7 @@ namespace RangerServer
                 oApp.Logger.LogInformation("{Path} -> {Number} {Description}", sPath, (int)oReply["ErrorInfo"]["Number"], (string)oReply["ErrorInfo"]["Description"]);
                 return Results.Content(JsonConvert.SerializeObject(new JObject { ["d"] = oReply }, oReplySettings), "application/json");
             });
+            oApp.MapPost("/stub/offline", (int seconds) => oStore.RefuseCallsUntil = DateTime.UtcNow.AddSeconds(seconds));
             PushHub.Map(oApp, oStore);
             return oApp;
         }

@@ -9,8 +9,9 @@
 //   POST abort                      GET ping -> {"Response": "pong"}
 // Pushes to the group AS<SessionID>: PPSJA <patrolJobId> when saveFromSession assigns a patrol to the session; PPSJU <patrolJobId> when
 // another session takes the session's patrol away (saveStatus UNASSIGNED, or ASSIGNED to itself), PPJOBU <patrolJobId> when another session
-// saves another status of it; PPVIOU <violationId> to the company's other open sessions when a violation changes (saveStatus, update,
-// handleTowJobStatus). And on request, a PING or any message to a session (code defaults to PING; id to the next message id):
+// saves another status of it; PPVIOU <violationId> to the company's open sessions when a violation is saved (the creator's too: it learns the
+// new id so), and to the company's other open sessions when a violation changes (saveStatus, update, handleTowJobStatus). And on request, a
+// PING or any message to a session (code defaults to PING; id to the next message id):
 //   curl -X POST 'http://127.0.0.1:5080/stub/push?session=5001'                          -> {"MessageID": "101", "Text": "101^PING"}
 //   curl -X POST 'http://127.0.0.1:5080/stub/push?session=5001&code=PPJOBU&param=80001'
 // Message ids are unique and increasing. A message stays queued for its group until a member acknowledges it with ackByID (recorded in the

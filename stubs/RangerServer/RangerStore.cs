@@ -123,7 +123,7 @@ namespace RangerServer
         public const string JOB_DISCHARGED = "DISCHARGED";
 
         private static readonly string[] VEHICLE_FIELDS = { "vehicleYear", "vehicleColor", "vehicleMake", "vehicleModel", "vin", "license", "licenseState", "space", "driverNotes" };
-        private static readonly string[] PATROL_STATUSES = { "ASSIGNED", "UNASSIGNED", "ENROUTE", "ARRIVED", "CLEAR", "CANCEL" };
+        private static readonly string[] PATROL_STATUSES = { "ASSIGNED", "UNASSIGNED", "ENROUTE", "ARRIVED", "@ARRIVED", "@DEPARTED", "CLEAR", "CANCEL" };
         private static readonly string[] PATROL_LOT_FIELDS = { "companyID", "companyLotID", "physicalAddress", "physicalAddress1", "physicalCity", "physicalState", "physicalZip", "physicalPhone",
             "physicalLatitude", "physicalLongitude", "propertyName", "acctID", "patrolFlag", "patrolPriority", "zone", "parkingGarageFlag", "parkingGarageHeightFeet", "parkingGarageHeightInches",
             "permitsRequiredFlag", "lotSecurityFlag", "truckEntryPreferredStreet", "customerPickupPreferredLot", "policeJurisdiction", "policeJurisdictionPhone", "numberedSpacesFlag", "mappingAvailableFlag" };
@@ -161,8 +161,11 @@ namespace RangerServer
         /// <summary>Raised (under the store's lock) when a session saves a patrol job's status: the session, the job, the session it was assigned to before (0 for none).</summary>
         public event Action<Session, JObject, long> PatrolJobChanged;
 
-        /// <summary>Raised (under the store's lock) when a violation changes (saveStatus, update, handleTowJobStatus): the session that changed it (null when not known), the violation.</summary>
+        /// <summary>Raised (under the store's lock) when a violation is saved (null: its creator learns the new id too) or changes (saveStatus, update, handleTowJobStatus): the session that changed it (null when not known or to tell every session), the violation.</summary>
         public event Action<Session, JObject> ViolationChanged;
+
+        /// <summary>Until then (UTC) the web services answer 503, as a server that is down (POST /stub/offline?seconds=N).</summary>
+        public DateTime RefuseCallsUntil { get; set; }
 
         /// <summary>Every call served (method name and request payload), oldest first.</summary>
         public List<(string Method, JObject Payload)> Calls { get; } = new List<(string Method, JObject Payload)>();
@@ -345,6 +348,7 @@ namespace RangerServer
             CopyVehicle(p, oViolation);
             Violations.Add(oViolation);
             AddHistory(oViolation, oSession);
+            ViolationChanged?.Invoke(null, oViolation);
             return ViolationReply(oViolation, sDisallowed ?? oType.Str("description") + " recorded at " + oLot.Str("name") + ".");
         }
 
