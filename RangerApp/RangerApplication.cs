@@ -11,7 +11,6 @@ using BririDex.Shared.Core.Diagnostics;
 using BririDex.Shared.Core.Environment;
 using BririDex.Shared.Core.UI.Alert;
 using BririDex.Shared.Droid.App;
-using BririDex.Shared.Droid.UI.Alert;
 
 using QuameFen.Shared.Core.Database;
 using QuameFen.Shared.Core.Database.Common.AppAlerts;
@@ -89,7 +88,7 @@ namespace QuameFen.Ranger
 		{
 			base.RegisterAlerts();
 
-			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, AndroidAlertManager<RangerAlertType>>().AsSingleton();
+			TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>, RangerAlertManager>().AsSingleton();
 		}
 
 		protected virtual void RegisterDataModels()
