@@ -202,8 +202,7 @@ namespace QuameFen.Tests
             TestApp.Start();
             m_oServer.Use();
             _ = s_oOutbox;
-            await new SessionModel().HostLogout();
-            Assert.True((await new SessionModel().ExecuteLoginAndConfiguration(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.PrivateProperty })).Success);
+            await TestApp.Login();
             try
             {
                 Assert.True(await new LprAssistantModel().AddSupplementalData("LPR7", "IL", "Row 3", "rear plate", "LPR7", 0.97, "IL", 0.88, 1, new List<string> { "lpr-1.jpg" }));

@@ -48,15 +48,6 @@ namespace QuameFen.Tests
 
         #region Helpers
 
-        private static async Task<long> Login()
-        {
-            await new SessionModel().HostLogout();
-            ExecuteResult oResult = await new SessionModel().ExecuteLoginAndConfiguration(
-                new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
-            Assert.True(oResult.Success, oResult.ErrorMessage);
-            return await TinyIoCContainer.Current.Resolve<ConfigurationDataModel>().Get<long>("SessionID");
-        }
-
         /// <summary>A tag that keeps each test's vehicles apart: barcode B+tag, VIN 1FADP3F2X+tag, plate P+tag.</summary>
         private static string Tag() => Guid.NewGuid().ToString("N").Substring(0, 8).ToUpperInvariant();
 
@@ -90,7 +81,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task PendingVehicleIsAdmittedMovedNotedConditionedAndDischargedAndItsHistoryListsEachStep()
         {
-            long lSessionID = await Login();
+            long lSessionID = await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
             Assert.Equal(("PENDING", "Main Yard", "2015 Red Ford Focus", "Y"), (oJob.Status, oJob.LotName, oJob.VehicleDescription, oJob.StoragePendingFlag));
@@ -117,7 +108,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task SearchFiltersTheStoredJobsAndSelectingOnePublishesTheJobEvent()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
             await AddPending(Tag());
@@ -144,7 +135,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task DescriptionModelSavesTheVehicleOnTheJob()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
 
@@ -157,7 +148,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task TowStatusGivesTheTimesOfTheTowThatBroughtTheVehicleIn()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
 
             TowStatus oTowed = (await new PendingModel().ExecuteTowStatus(20001)).Result;
             Assert.Equal((20001L, new DateTime(2024, 3, 2, 7, 40, 0), new DateTime(2024, 3, 2, 8, 55, 0)), (oTowed.JobID, oTowed.AssignedTime.ToUniversalTime(), oTowed.DroppedTime.ToUniversalTime()));
@@ -170,7 +161,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task ConditionItemsAreListedAndEditedAndTheSummaryIsKeptOnTheJob()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
             await Select(oJob);
@@ -193,7 +184,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task HoldsAreListedPerJobAndAHeldVehicleIsNotDischargeable()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             await Select(Assert.Single(await Search(new SearchQuery { ShowActive = true, JobID = "20001" })));
 
             HoldResult oHold = Assert.Single((await new HoldModel().Execute()).Result);
@@ -209,7 +200,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task CloudSaveOfAJobPhotoStoresTheDocumentReference()
         {
-            long lSessionID = await Login();
+            long lSessionID = await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
             await Select(oJob);
@@ -225,7 +216,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task InventoryChecksAreCreatedAndClosedAndTheirScannedVehiclesListed()
         {
-            await Login();
+            await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             InventoryCheckModel oModel = new InventoryCheckModel();
             Assert.True((await oModel.ExecuteCreateInventoryCheck(new CreateCheckRequest { Description = "Spring count", Lots = new List<long> { 1, 2 } })).Success);
             Assert.True((await oModel.ExecuteCreateInventoryCheck(new CreateCheckRequest { Description = "Main Yard recount", Lots = new List<long> { 1 } })).Success);

@@ -74,14 +74,6 @@ namespace QuameFen.Tests
         private RangerStore Store => m_oServer.Store;
 
         /// <summary>Logs in as the user; the login message starts the outbox and push.</summary>
-        private static async Task<long> Login()
-        {
-            await new SessionModel().HostLogout();
-            ExecuteResult oResult = await new SessionModel().ExecuteLoginAndConfiguration(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.PrivateProperty });
-            Assert.True(oResult.Success, oResult.ErrorMessage);
-            return await TinyIoCContainer.Current.Resolve<ConfigurationDataModel>().Get<long>("SessionID");
-        }
-
         private static async Task WaitFor(Func<Task<bool>> fDone, int iSeconds = 20)
         {
             for (int i = 0; i < iSeconds * 10 && !await fDone(); i++)
@@ -119,7 +111,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task RequestedPatrolArrivesByPushAndIsAcknowledged()
         {
-            long lSessionID = await Login();
+            long lSessionID = await TestApp.Login();
             try
             {
                 (long lPatrolJobID, string sMessageID) = await RequestPatrolByPush(lSessionID);
@@ -138,7 +130,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task DuplicatePushIsDroppedAndStillAcknowledged()
         {
-            long lSessionID = await Login();
+            long lSessionID = await TestApp.Login();
             try
             {
                 (long lPatrolJobID, string sMessageID) = await RequestPatrolByPush(lSessionID);
@@ -160,7 +152,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task PingRaisesAnAlert()
         {
-            long lSessionID = await Login();
+            long lSessionID = await TestApp.Login();
             try
             {
                 JObject oPing = await StubPush($"session={lSessionID}");

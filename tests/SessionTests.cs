@@ -45,14 +45,6 @@ namespace QuameFen.Tests
         private static Task<T> Config<T>(string sKey) => TinyIoCContainer.Current.Resolve<ConfigurationDataModel>().Get<T>(sKey);
 
         /// <summary>Logs in from a logged-out app, as the login screen does, and returns the session kept locally.</summary>
-        private static async Task<long> Login(SessionCredentials oCredentials)
-        {
-            await new SessionModel().HostLogout();
-            ExecuteResult oResult = await new SessionModel().ExecuteLoginAndConfiguration(oCredentials);
-            Assert.True(oResult.Success, oResult.ErrorMessage);
-            return await Config<long>("SessionID");
-        }
-
         /// <summary>Pokes until the server holds what is expected (read under the store's lock).</summary>
         private async Task WaitFor(Func<bool> fDone, Action fPoke)
         {
@@ -69,7 +61,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task UserLoginKeepsSessionCompanyLotsPropertiesAndMakesLocally()
         {
-            long lSessionID = await Login(User());
+            long lSessionID = await TestApp.Login(User());
 
             Assert.Equal(("ranger", 101, true), (m_oStore.Sessions[lSessionID].Username, m_oStore.Sessions[lSessionID].CompanyID, m_oStore.Sessions[lSessionID].IsOpen));
             Assert.Equal(101, await Config<int>("CompanyID"));
@@ -83,7 +75,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task DriverLoginKeepsTruckAndDriverLocallyAndOnTheServer()
         {
-            long lSessionID = await Login(new DriverSessionCredentials { Company = "102", Truck = "3", Driver = "21", PIN = "2121", SessionClientType = SessionClientType.PrivateProperty });
+            long lSessionID = await TestApp.Login(new DriverSessionCredentials { Company = "102", Truck = "3", Driver = "21", PIN = "2121", SessionClientType = SessionClientType.PrivateProperty });
 
             Session oSession = m_oStore.Sessions[lSessionID];
             Assert.Equal(("driver21", "3", "21", 102), (oSession.Username, oSession.TruckNo, oSession.DriverNo, oSession.CompanyID));
@@ -117,7 +109,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task LogoutClosesTheServerSessionAndClearsTheLocalOne()
         {
-            long lSessionID = await Login(User());
+            long lSessionID = await TestApp.Login(User());
 
             ExecuteResult oResult = await new SessionModel().ExecuteLogout();
 
@@ -130,7 +122,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task LoginOnAnotherDeviceClosesTheSessionAndHostLogoutClearsIt()
         {
-            long lSessionID = await Login(User());
+            long lSessionID = await TestApp.Login(User());
             LoginRequestPayload oOtherDevice = new LoginRequestPayload { Username = "ranger", Password = new RangerEncryption().EncryptToString("ranger123"), UUID = "other-device" };
             Assert.Equal(0, (await new LoginService { Request = new LoginRequest { Payload = oOtherDevice } }.ExecuteAsync<LoginResponse>()).Payload.ErrorInfo.Number);
 
@@ -157,7 +149,7 @@ namespace QuameFen.Tests
         public async Task GeolocationModelReportsPositionsToTheSession()
         {
             GeolocationBackgroundModel oGeolocation = new GeolocationBackgroundModel();   // starts on the login message
-            long lSessionID = await Login(User());
+            long lSessionID = await TestApp.Login(User());
             bool bFar = false;
 
             // Moves of about 10 km, more than the model's distance threshold, until a report arrives
@@ -172,7 +164,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task RemoteLogReachesTheEventService()
         {
-            await Login(User());
+            await TestApp.Login(User());
 
             ExecuteResult oResult = await new AppEventModel().RemoteLog("Printer jammed", "Paper out on the ticket printer");
 
@@ -185,7 +177,7 @@ namespace QuameFen.Tests
         [Fact]
         public async Task LotCountsAreComputedFromStoredViolations()
         {
-            long lSessionID = await Login(User());
+            long lSessionID = await TestApp.Login(User());
             string sToken = Guid.NewGuid().ToString();
             async Task<int> Save(string sClientToken, bool bTowNow) =>
                 (await new SaveService { Request = new SaveRequest { Payload = new SaveRequestPayload { sessionID = lSessionID, companyLotID = 3002, violationTypeID = 11, clientToken = sClientToken, isTowNow = bTowNow } } }

@@ -1,9 +1,13 @@
 using System;
 using System.IO;
+using System.Threading.Tasks;
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Geolocation.XamarinEssentials;
 using BririDex.Shared.Core.Database;
 using QuameFen.Shared.Core.Database;
+using QuameFen.Shared.Core.Models.Common;
+using QuameFen.Shared.Core.Models.Session;
+using QuameFen.Shared.Core.Models.Session.Credentials;
 using TinyIoC;
 using TinyMessenger;
 using Xunit;
@@ -29,6 +33,16 @@ namespace QuameFen.Tests
         }
 
         public static void Start() { }
+
+        /// <summary>Logs in through SessionModel as the login screen does (the last session logged out locally first); returns the session id.</summary>
+        public static async Task<long> Login(SessionCredentials oCredentials = null)
+        {
+            await new SessionModel().HostLogout();
+            ExecuteResult oResult = await new SessionModel().ExecuteLoginAndConfiguration(oCredentials
+                ?? new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.PrivateProperty });
+            Assert.True(oResult.Success, oResult.ErrorMessage);
+            return await TinyIoCContainer.Current.Resolve<ConfigurationDataModel>().Get<long>("SessionID");
+        }
 
         /// <summary>
         /// The phone's position as the tests set it.
