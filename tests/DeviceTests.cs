@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
@@ -13,7 +14,10 @@ namespace QuameFen.Tests
     public static class DeviceRunner
     {
         /// <summary>Runs the device on a new phone with the steps (a command, or an action run once the screen of the commands before it is printed), and returns what it printed.</summary>
-        public static string Run(string sServerUrl, params object[] oSteps)
+        public static string Run(string sServerUrl, params object[] oSteps) => Run(sServerUrl, new Dictionary<string, string>(), oSteps);
+
+        /// <summary>The same, with these environment variables set for the device (e.g. DROPBOX_ROOT).</summary>
+        public static string Run(string sServerUrl, Dictionary<string, string> oEnvironment, params object[] oSteps)
         {
             string sPhone = Directory.CreateTempSubdirectory("phone").FullName;
             ProcessStartInfo oStart = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Device.dll"))
@@ -23,6 +27,8 @@ namespace QuameFen.Tests
             oStart.Environment["HOME"] = oStart.Environment["XDG_DATA_HOME"] = sPhone;
             oStart.Environment["DEVICE_LOG"] = Path.Combine(sPhone, "device.log");
             oStart.Environment["RANGER_SERVICE_HOST"] = sServerUrl;
+            foreach (KeyValuePair<string, string> oVariable in oEnvironment)
+                oStart.Environment[oVariable.Key] = oVariable.Value;
             StringBuilder sbOutput = new StringBuilder();
             using Process oDevice = Process.Start(oStart);
             oDevice.OutputDataReceived += (sender, e) => { lock (sbOutput) sbOutput.AppendLine(e.Data); };

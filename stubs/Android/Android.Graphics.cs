@@ -1,6 +1,8 @@
 // Stand-in for Android.Graphics and Android.Media of Xamarin.Android: a bitmap holds its encoded bytes and size; sound and EXIF are plain.
 using System;
 using System.IO;
+using System.IO.Compression;
+using System.Linq;
 
 namespace Android.Graphics
 {
@@ -35,6 +37,20 @@ namespace Android.Graphics
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter) =>
             new Bitmap(source.Bytes, width, height);
 
+        /// <summary>A blank (white) bitmap of that size.</summary>
+        public static Bitmap CreateBitmap(int width, int height, Config config)
+        {
+            var oPixels = new byte[height, width];
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    oPixels[y, x] = 255;
+                }
+            }
+            return new Bitmap(EncodePng(oPixels), width, height);
+        }
+
         public bool Compress(CompressFormat format, int quality, Stream stream)
         {
             stream.Write(Bytes, 0, Bytes.Length);
@@ -43,6 +59,54 @@ namespace Android.Graphics
 
         public void Recycle()
         {
+        }
+
+        /// <summary>An 8-bit greyscale PNG: signature, IHDR, one zlib IDAT of unfiltered rows, IEND.</summary>
+        internal static byte[] EncodePng(byte[,] pixels)
+        {
+            int iHeight = pixels.GetLength(0), iWidth = pixels.GetLength(1);
+            var oRows = new MemoryStream();
+            using (var oZlib = new ZLibStream(oRows, CompressionLevel.Optimal, true))
+            {
+                for (int y = 0; y < iHeight; y++)
+                {
+                    oZlib.WriteByte(0);
+                    for (int x = 0; x < iWidth; x++)
+                    {
+                        oZlib.WriteByte(pixels[y, x]);
+                    }
+                }
+            }
+            var oPng = new MemoryStream();
+            oPng.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
+            WriteChunk(oPng, "IHDR", BigEndian(iWidth).Concat(BigEndian(iHeight)).Concat(new byte[] { 8, 0, 0, 0, 0 }).ToArray());
+            WriteChunk(oPng, "IDAT", oRows.ToArray());
+            WriteChunk(oPng, "IEND", new byte[0]);
+            return oPng.ToArray();
+        }
+
+        private static void WriteChunk(Stream stream, string type, byte[] data)
+        {
+            byte[] oTyped = type.Select(c => (byte)c).Concat(data).ToArray();
+            stream.Write(BigEndian(data.Length), 0, 4);
+            stream.Write(oTyped, 0, oTyped.Length);
+            stream.Write(BigEndian((int)Crc32(oTyped)), 0, 4);
+        }
+
+        private static byte[] BigEndian(int value) => new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
+
+        private static uint Crc32(byte[] data)
+        {
+            uint iCrc = 0xFFFFFFFF;
+            foreach (byte b in data)
+            {
+                iCrc ^= b;
+                for (int k = 0; k < 8; k++)
+                {
+                    iCrc = (iCrc & 1) != 0 ? (iCrc >> 1) ^ 0xEDB88320 : iCrc >> 1;
+                }
+            }
+            return ~iCrc;
         }
 
         public enum CompressFormat

@@ -1,9 +1,8 @@
 // Stand-in for Xamarin.Controls SignaturePad (Android view signaturepad.SignaturePadView): holds the strokes drawn on it and renders them as a PNG bitmap.
+// A tap on the pad (the device's "tap <id>") signs: it draws one plain stroke across it.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.IO;
-using System.IO.Compression;
 using System.Linq;
 using Android.Content;
 using Android.Util;
@@ -28,6 +27,12 @@ namespace Xamarin.Controls
 
         public bool IsBlank => !Strokes.Any(s => s.Length > 0);
 
+        public override bool PerformClick()
+        {
+            Strokes.Add(new[] { new PointF(Width / 10, Height * 3 / 4), new PointF(Width / 2, Height / 4), new PointF(Width * 9 / 10, Height * 3 / 4) });
+            return base.PerformClick();
+        }
+
         public Android.Graphics.Bitmap GetImage(bool invertColors = false, bool replaceAlphaWithColor = false)
         {
             var oPixels = new byte[Height, Width];
@@ -50,7 +55,7 @@ namespace Xamarin.Controls
                     }
                 }
             }
-            return new Android.Graphics.Bitmap(EncodePng(oPixels), Width, Height);
+            return new Android.Graphics.Bitmap(Android.Graphics.Bitmap.EncodePng(oPixels), Width, Height);
         }
 
         private void Dot(byte[,] pixels, float x, float y)
@@ -66,54 +71,6 @@ namespace Xamarin.Controls
                     }
                 }
             }
-        }
-
-        /// <summary>An 8-bit greyscale PNG: signature, IHDR, one zlib IDAT of unfiltered rows, IEND.</summary>
-        private static byte[] EncodePng(byte[,] pixels)
-        {
-            int iHeight = pixels.GetLength(0), iWidth = pixels.GetLength(1);
-            var oRows = new MemoryStream();
-            using (var oZlib = new ZLibStream(oRows, CompressionLevel.Optimal, true))
-            {
-                for (int y = 0; y < iHeight; y++)
-                {
-                    oZlib.WriteByte(0);
-                    for (int x = 0; x < iWidth; x++)
-                    {
-                        oZlib.WriteByte(pixels[y, x]);
-                    }
-                }
-            }
-            var oPng = new MemoryStream();
-            oPng.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-            WriteChunk(oPng, "IHDR", BigEndian(iWidth).Concat(BigEndian(iHeight)).Concat(new byte[] { 8, 0, 0, 0, 0 }).ToArray());
-            WriteChunk(oPng, "IDAT", oRows.ToArray());
-            WriteChunk(oPng, "IEND", new byte[0]);
-            return oPng.ToArray();
-        }
-
-        private static void WriteChunk(Stream stream, string type, byte[] data)
-        {
-            byte[] oTyped = type.Select(c => (byte)c).Concat(data).ToArray();
-            stream.Write(BigEndian(data.Length), 0, 4);
-            stream.Write(oTyped, 0, oTyped.Length);
-            stream.Write(BigEndian((int)Crc32(oTyped)), 0, 4);
-        }
-
-        private static byte[] BigEndian(int value) => new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value };
-
-        private static uint Crc32(byte[] data)
-        {
-            uint iCrc = 0xFFFFFFFF;
-            foreach (byte b in data)
-            {
-                iCrc ^= b;
-                for (int k = 0; k < 8; k++)
-                {
-                    iCrc = (iCrc & 1) != 0 ? (iCrc >> 1) ^ 0xEDB88320 : iCrc >> 1;
-                }
-            }
-            return ~iCrc;
         }
     }
 }

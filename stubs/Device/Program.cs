@@ -4,6 +4,9 @@
 // Commands (ids are the names in Resource.Id; a view without one, such as a preference's, goes by its content description):
 //   screen | type <id> <text> | tap <id> | check <id> | select <spinner-id> <text> | item <list-id> <index>
 //   menu <item-id> | dialog ok|cancel | back | gps <lat> <lon> | wait <ms>
+// The camera app: when the app asks it for a picture (an IMAGE_CAPTURE intent), the device writes a blank PNG to the intent's output file
+// (the n-th picture is 64n x 48n pixels), answers OK and prints the screen again. A picture shown in an image view prints as "picture <w>x<h>",
+// a map its markers as rows.
 // The app's log goes to the file named by DEVICE_LOG (default: ranger-device.log in the temp folder).
 using System;
 using System.Collections.Generic;
@@ -27,7 +30,7 @@ namespace Device
         static Dictionary<int, string> s_oIdNames;
         static TextWriter s_oScreen;
         static Type s_oApplicationType, s_oLauncherType;
-        static int s_iIntentsShown;
+        static int s_iIntentsShown, s_iPictures;
 
         public static int Main(string[] args)
         {
@@ -61,6 +64,10 @@ namespace Device
                     s_oScreen.WriteLine("! " + e.Message);
                 }
                 Print();
+                if (TakePictures())
+                {
+                    Print();
+                }
             }
             return 0;
         }
@@ -137,6 +144,25 @@ namespace Device
             }
         }
 
+        /// <summary>Plays the camera app for each picture asked for: a blank PNG in the intent's output file, and the answer OK.</summary>
+        static bool TakePictures()
+        {
+            List<Android.Content.Intent> oAsked = ActivityHost.Intents.Where(i => i.Action == Android.Provider.MediaStore.ActionImageCapture).ToList();
+            foreach (Android.Content.Intent oIntent in oAsked)
+            {
+                s_iPictures++;
+                string sFile = new Uri(oIntent.Extras[Android.Provider.MediaStore.ExtraOutput].ToString()).LocalPath;
+                using (FileStream oFile = File.Create(sFile))
+                {
+                    Android.Graphics.Bitmap.CreateBitmap(64 * s_iPictures, 48 * s_iPictures, Android.Graphics.Bitmap.Config.Rgb565).Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, oFile);
+                }
+                s_oScreen.WriteLine("(the camera takes picture " + 64 * s_iPictures + "x" + 48 * s_iPictures + " into " + Path.GetFileName(sFile) + ")");
+                ActivityHost.Answer(oIntent, Result.Ok);
+            }
+            s_iIntentsShown = ActivityHost.Intents.Count;
+            return oAsked.Count > 0;
+        }
+
         static int IdOf(string sName) => s_oIdNames.FirstOrDefault(p => p.Value == sName, new KeyValuePair<int, string>(0, null)).Key is int iId && iId != 0
             ? iId : throw new ArgumentException("no id " + sName);
 
@@ -204,6 +230,7 @@ namespace Device
                 Spinner s => "= " + (s.SelectedItemPosition >= 0 && s.SelectedItemPosition < s.ChildCount ? Texts(s.GetChildAt(s.SelectedItemPosition)) : ""),
                 AdapterView a => a.ChildCount + " rows",
                 EditText e => "\"" + e.Text + "\"" + (e.Text.Length == 0 && e.Hint != null ? " (" + e.Hint + ")" : ""),
+                ImageView i when i.Bitmap != null => Picture(i),
                 TextView t => t.Text,
                 _ => null,
             };
@@ -211,7 +238,15 @@ namespace Device
             {
                 sb.AppendLine("  " + sName + " " + oView.GetType().Name + (oView.Enabled ? "" : " (disabled)") + (sState != null ? " " + sState : ""));
             }
-            if (oView is AdapterView oList && oView is not Spinner)
+            if (oView is Android.Gms.Maps.MapView oMap)
+            {
+                sb.AppendLine("  map " + oMap.Map.Markers.Count + " markers");
+                for (int i = 0; i < oMap.Map.Markers.Count; i++)
+                {
+                    sb.AppendLine("    [" + i + "] marker at " + oMap.Map.Markers[i].Position);
+                }
+            }
+            else if (oView is AdapterView oList && oView is not Spinner)
             {
                 for (int i = 0; i < oList.ChildCount; i++)
                 {
@@ -227,6 +262,8 @@ namespace Device
             }
         }
 
+        static string Picture(ImageView oImage) => "picture " + oImage.Bitmap.Width + "x" + oImage.Bitmap.Height;
+
         /// <summary>The texts shown in a view and its visible children, joined.</summary>
         static string Texts(View oView)
         {
@@ -237,6 +274,10 @@ namespace Device
             if (oView is TextView oText)
             {
                 return oText.Text;
+            }
+            if (oView is ImageView oImage)
+            {
+                return oImage.Bitmap != null ? Picture(oImage) : "";
             }
             ViewGroup oGroup = oView as ViewGroup;
             return oGroup == null ? "" : string.Join(" | ", Enumerable.Range(0, oGroup.ChildCount).Select(i => Texts(oGroup.GetChildAt(i))).Where(s => s.Length > 0));

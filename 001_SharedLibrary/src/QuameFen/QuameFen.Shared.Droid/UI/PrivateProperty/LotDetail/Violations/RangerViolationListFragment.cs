@@ -93,6 +93,18 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.Violations
                     }
                 };
             }
+
+            // Open the Violation's detail when an item is touched
+            ListView oViolationList = View.FindViewById<ListView>(Resource.Id.ranger_pp_lotdetail_violations_list_fragment_list);
+            if (oViolationList != null) {
+                oViolationList.ItemClick += async(sender, e) => {
+                    if (!EventLimiter.IsEventTooSoon(oViolationList)) {
+                        Logger.Trace("[RangerViolationListFragment:UfInitializeForm:ItemClick] Position=" + e.Position);
+                        await new ViolationModel().SetSelectedViolation(((ViolationListAdapter)oViolationList.Adapter)[e.Position]);
+                        Activity.StartActivity(typeof(QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.RangerCategoryActivity));
+                    }
+                };
+            }
         }
 
         public async override Task UfPopulateForm()
