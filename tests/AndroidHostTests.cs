@@ -9,6 +9,7 @@ namespace QuameFen.Tests
     /// <summary>
     /// The Android stand-in builds a screen from the project's layout XML.
     /// </summary>
+    [Collection("App")]
     public class AndroidHostTests
     {
         [Fact]

@@ -19,6 +19,7 @@ namespace QuameFen.Tests
     /// <summary>
     /// The app's alerts and events screens, About and Settings, the device services, the migrator and the QR scanner.
     /// </summary>
+    [Collection("App")]
     public class AppServicesTests : IClassFixture<RangerServerFixture>
     {
         private readonly RangerServerFixture m_oServer;

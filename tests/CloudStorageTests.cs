@@ -7,6 +7,7 @@ using Xunit;
 
 namespace QuameFen.Tests
 {
+    [Collection("App")]
     public class CloudStorageTests
     {
         static readonly DateTime Taken = new DateTime(2021, 5, 29, 10, 11, 12, 345);

@@ -16,6 +16,7 @@ using Xunit;
 
 namespace QuameFen.Tests
 {
+    [Collection("App")]
     public class CoreTests
     {
         public CoreTests() => TestApp.Start();

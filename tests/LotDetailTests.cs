@@ -22,6 +22,7 @@ namespace QuameFen.Tests
     /// A lot's detail menu driven on the device (lot summary, patrol request, patrol status, violations, violation types, the outbox while
     /// the server is down), and the LPR assistant's supplemental data through the outbox.
     /// </summary>
+    [Collection("App")]
     public class LotDetailTests : IClassFixture<RangerServerFixture>
     {
         private readonly RangerServerFixture m_oServer;

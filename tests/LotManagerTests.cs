@@ -35,6 +35,7 @@ namespace QuameFen.Tests
     /// <summary>
     /// The Lot Manager jobs run through the library's models against the Ranger server stand-in (storage job 20001, towed in and on a police hold, is seeded).
     /// </summary>
+    [Collection("App")]
     public class LotManagerTests : IClassFixture<RangerServerFixture>
     {
         private readonly RangerStore m_oStore;

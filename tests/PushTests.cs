@@ -29,6 +29,7 @@ namespace QuameFen.Tests
     /// <summary>
     /// Push through the app's own classes (PushBackgroundModel -> RangerSignalRManager -> the real SignalR 2.4.2 client) against the server's hub stand-in.
     /// </summary>
+    [Collection("App")]
     public class PushTests : IClassFixture<RangerServerFixture>
     {
         private readonly RangerServerFixture m_oServer;

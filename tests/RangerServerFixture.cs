@@ -9,7 +9,7 @@ using RangerServerApp::RangerServer;
 namespace QuameFen.Tests
 {
     /// <summary>
-    /// Runs the Ranger server stand-in in the test process on a free 127.0.0.1 port and points the app at it.
+    /// Runs the Ranger server stand-in in the test process on a free 127.0.0.1 port; Use() points the app in this process at it.
     /// </summary>
     public sealed class RangerServerFixture : IDisposable
     {
@@ -22,7 +22,6 @@ namespace QuameFen.Tests
             m_oApp = Program.Build(new[] { "--urls", "http://127.0.0.1:0" }, Store, true);
             m_oApp.StartAsync().GetAwaiter().GetResult();
             Url = m_oApp.Urls.First();
-            Use();
         }
 
         /// <summary>Sets RANGER_SERVICE_HOST to this server (other tests may point it elsewhere).</summary>

@@ -26,6 +26,7 @@ namespace QuameFen.Tests
     /// <summary>
     /// The session jobs run through the app's models against the Ranger server stand-in.
     /// </summary>
+    [Collection("App")]
     public class SessionTests : IClassFixture<RangerServerFixture>
     {
         private readonly RangerStore m_oStore;

@@ -12,7 +12,9 @@ using TinyIoC;
 using TinyMessenger;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// The classes that run the app in this process share its statics (container, database, host) and stand in the "App" collection, one test at a time;
+// the device tests run their own phones and servers beside it.
+[assembly: CollectionBehavior(MaxParallelThreads = 4)]
 
 namespace QuameFen.Tests
 {

@@ -40,7 +40,8 @@ namespace BririDex.Shared.Core.Database
       SQLiteUtils oSQLiteUtils = new SQLiteUtils ();
 
       FileName = oSQLiteUtils.GenerateDatabaseFilename (DatabaseName);
-      Connection = new SQLiteAsyncConnection (FileName, true);
+      // Without FullMutex sqlite-net serializes the async calls on the one connection (with it, it skips its lock)
+      Connection = new SQLiteAsyncConnection (FileName, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create, true);
 
       return true;
     }
