@@ -9,8 +9,10 @@
 // a map its markers as rows.
 // The app's log goes to the file named by DEVICE_LOG (default: ranger-device.log in the temp folder).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
-using Stopwatch = System.Diagnostics.Stopwatch;
+using System.Diagnostics;
+using Activity = Android.App.Activity;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -31,6 +33,8 @@ namespace Device
         static TextWriter s_oScreen;
         static Type s_oApplicationType, s_oLauncherType;
         static int s_iIntentsShown, s_iPictures;
+        /// <summary>The app's web calls in flight, as HttpClient reports them.</summary>
+        static readonly ConcurrentDictionary<System.Diagnostics.Activity, bool> s_oCalls = new ConcurrentDictionary<System.Diagnostics.Activity, bool>();
 
         public static int Main(string[] args)
         {
@@ -38,6 +42,13 @@ namespace Device
             string sLog = Environment.GetEnvironmentVariable("DEVICE_LOG") ?? Path.Combine(Path.GetTempPath(), "ranger-device.log");
             Console.SetOut(TextWriter.Synchronized(new StreamWriter(sLog) { AutoFlush = true }));
 
+            ActivitySource.AddActivityListener(new ActivityListener
+            {
+                ShouldListenTo = s => s.Name == "System.Net.Http",
+                Sample = (ref ActivityCreationOptions<ActivityContext> o) => ActivitySamplingResult.AllData,
+                ActivityStarted = a => s_oCalls[a] = true,
+                ActivityStopped = a => s_oCalls.TryRemove(a, out _)
+            });
             ReadManifest(Assembly.Load("RangerApp"));
             s_oIdNames = s_oLauncherType.Assembly.GetType("Shared.Droid.Resource+Id").GetFields()
                 .GroupBy(f => (int)f.GetValue(null)).ToDictionary(g => g.Key, g => g.First().Name);
@@ -174,7 +185,8 @@ namespace Device
         static View Described(View oView, string sName) => oView == null || oView.ContentDescription == sName ? oView
             : oView is ViewGroup oGroup ? Enumerable.Range(0, oGroup.ChildCount).Select(i => Described(oGroup.GetChildAt(i), sName)).FirstOrDefault(v => v != null) : null;
 
-        /// <summary>Prints the screen once the app has settled (nothing changed for a second, at most 20 s); reopens the app when it closed.</summary>
+        /// <summary>Prints the screen once the app has settled (nothing changed for a second and no web call out but the push hub's long poll, at most 20 s);
+        /// reopens the app when it closed.</summary>
         static void Print()
         {
             string sScreen = null;
@@ -183,7 +195,7 @@ namespace Device
             {
                 Thread.Sleep(200);
                 string sNow = ActivityHost.Run(Render);
-                iStable = sNow == sScreen ? iStable + 1 : 0;
+                iStable = sNow == sScreen && !s_oCalls.Keys.Any(a => !(a.GetTagItem("url.full") as string ?? "").Contains("/signalr/")) ? iStable + 1 : 0;
                 sScreen = sNow;
                 if (ActivityHost.CurrentActivity == null)
                 {
