@@ -206,7 +206,7 @@ namespace QuameFen.Tests
             await TestApp.Login();
             try
             {
-                Assert.True(await new LprAssistantModel().AddSupplementalData("LPR7", "IL", "Row 3", "rear plate", "LPR7", 0.97, "IL", 0.88, 1, new List<string> { "lpr-1.jpg" }));
+                Assert.True(await TestApp.Queued(() => new LprAssistantModel().AddSupplementalData("LPR7", "IL", "Row 3", "rear plate", "LPR7", 0.97, "IL", 0.88, 1, new List<string> { "lpr-1.jpg" })));
 
                 JObject oSaved = null;
                 for (int i = 0; i < 100 && (oSaved = Read(o => o.SupplementalData.FirstOrDefault(d => d.Str("License") == "LPR7"))) == null; i++)

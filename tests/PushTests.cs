@@ -93,7 +93,7 @@ namespace QuameFen.Tests
         /// <summary>Requests a patrol for lot 3001 and waits until the push has brought it into the app and was acknowledged; returns the job and the push's id.</summary>
         private async Task<(long PatrolJobID, string MessageID)> RequestPatrolByPush(long lSessionID)
         {
-            Assert.True(await new PatrolModel().RequestPatrolAssignment(3001, false));
+            Assert.True(await TestApp.Queued(() => new PatrolModel().RequestPatrolAssignment(3001, false)));
             await WaitFor(async () => Read(o => o.Sessions[lSessionID].AssignedPatrolJobIDs.Count > 0 && o.Sessions[lSessionID].AcknowledgedPushIDs.Count > 0));
             long lPatrolJobID = Read(o => o.Sessions[lSessionID].AssignedPatrolJobIDs.Single());
             await WaitFor(async () => await new PatrolModel().GetPatrol(lPatrolJobID) != null);

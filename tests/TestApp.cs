@@ -46,6 +46,15 @@ namespace QuameFen.Tests
             return await TinyIoCContainer.Current.Resolve<ConfigurationDataModel>().Get<long>("SessionID");
         }
 
+        /// <summary>Hands a message to the outbox, which the login's message starts in the background: tries until the outbox takes it (at most 5 s).</summary>
+        public static async Task<bool> Queued(Func<Task<bool>> fAdd)
+        {
+            for (int i = 0; i < 50; i++, await Task.Delay(100))
+                if (await fAdd())
+                    return true;
+            return false;
+        }
+
         /// <summary>
         /// The phone's position as the tests set it.
         /// </summary>
