@@ -14,7 +14,7 @@ using Xunit;
 
 // The classes that run the app in this process share its statics (container, database, host) and stand in the "App" collection, one test at a time;
 // the device tests run their own phones and servers beside it.
-[assembly: CollectionBehavior(MaxParallelThreads = 4)]
+[assembly: CollectionBehavior(MaxParallelThreads = 2)]
 
 namespace QuameFen.Tests
 {

@@ -46,6 +46,10 @@ namespace Android.App
 
         public static bool IsUiThread => Thread.CurrentThread == s_oUiThread;
 
+        /// <summary>The async void handlers (clicks, lifecycle) begun on the UI thread that have not finished yet.</summary>
+        public static int Working => s_iWorking;
+        private static int s_iWorking;
+
         /// <summary>The back stack, bottom first.</summary>
         public static IReadOnlyList<Activity> Activities
         {
@@ -292,6 +296,10 @@ namespace Android.App
             public override void Send(SendOrPostCallback d, object state) => Run(() => d(state));
 
             public override SynchronizationContext CreateCopy() => this;
+
+            public override void OperationStarted() => Interlocked.Increment(ref s_iWorking);
+
+            public override void OperationCompleted() => Interlocked.Decrement(ref s_iWorking);
         }
     }
 }

@@ -66,13 +66,22 @@ namespace Device
                     continue;
                 }
                 s_oScreen.WriteLine("> " + sLine);
-                try
+                // What the command acts on may not be on screen yet while the app still works: tried again, as a user waits for it, for up to 10 s
+                for (Stopwatch oClock = Stopwatch.StartNew(); ; Thread.Sleep(200))
                 {
-                    Execute(sLine.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries));
-                }
-                catch (Exception e)
-                {
-                    s_oScreen.WriteLine("! " + e.Message);
+                    try
+                    {
+                        Execute(sLine.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries));
+                    }
+                    catch (ArgumentException) when (oClock.ElapsedMilliseconds < 10000)
+                    {
+                        continue;
+                    }
+                    catch (Exception e)
+                    {
+                        s_oScreen.WriteLine("! " + e.Message);
+                    }
+                    break;
                 }
                 Print();
                 if (TakePictures())
@@ -130,7 +139,13 @@ namespace Device
                     });
                     break;
                 case "item":
-                    ActivityHost.Run(() => View<AdapterView>(sArg).PerformItemClick(int.Parse(sRest.Length > 0 ? sRest : "0")));
+                    ActivityHost.Run(() =>
+                    {
+                        if (!View<AdapterView>(sArg).PerformItemClick(int.Parse(sRest.Length > 0 ? sRest : "0")))
+                        {
+                            throw new ArgumentException("no item " + sRest + " in " + sArg);
+                        }
+                    });
                     break;
                 case "menu":
                     if (!ActivityHost.SelectMenuItem(IdOf(sArg)))
@@ -139,7 +154,7 @@ namespace Device
                     }
                     break;
                 case "dialog":
-                    ActivityHost.Run(() => ((AlertDialog)ActivityHost.Dialogs.Last()).PerformClick(sArg != "cancel"));
+                    ActivityHost.Run(() => (ActivityHost.Dialogs.LastOrDefault() as AlertDialog ?? throw new ArgumentException("no dialog on screen")).PerformClick(sArg != "cancel"));
                     break;
                 case "back":
                     ActivityHost.Back();
@@ -151,7 +166,7 @@ namespace Device
                     Thread.Sleep(int.Parse(sArg));
                     break;
                 default:
-                    throw new ArgumentException("unknown command " + sWords[0]);
+                    throw new NotSupportedException("unknown command " + sWords[0]);
             }
         }
 
@@ -185,7 +200,7 @@ namespace Device
         static View Described(View oView, string sName) => oView == null || oView.ContentDescription == sName ? oView
             : oView is ViewGroup oGroup ? Enumerable.Range(0, oGroup.ChildCount).Select(i => Described(oGroup.GetChildAt(i), sName)).FirstOrDefault(v => v != null) : null;
 
-        /// <summary>Prints the screen once the app has settled (nothing changed for a second and no web call out but the push hub's long poll, at most 20 s);
+        /// <summary>Prints the screen once the app has settled (nothing changed for a second, no handler at work and no web call out but the push hub's long poll, at most 20 s);
         /// reopens the app when it closed.</summary>
         static void Print()
         {
@@ -195,7 +210,7 @@ namespace Device
             {
                 Thread.Sleep(200);
                 string sNow = ActivityHost.Run(Render);
-                iStable = sNow == sScreen && !s_oCalls.Keys.Any(a => !(a.GetTagItem("url.full") as string ?? "").Contains("/signalr/")) ? iStable + 1 : 0;
+                iStable = sNow == sScreen && ActivityHost.Working == 0 && !s_oCalls.Keys.Any(a => !(a.GetTagItem("url.full") as string ?? "").Contains("/signalr/")) ? iStable + 1 : 0;
                 sScreen = sNow;
                 if (ActivityHost.CurrentActivity == null)
                 {
