@@ -1,5 +1,5 @@
 // Stand-in for the phone: starts the app named by RangerApp's AndroidManifest.xml on the Android stand-in,
-// then takes commands from standard input (or from a script file given as the argument) and prints the screen after each.
+// then takes commands from standard input (or from a script file given as the argument) and prints the screen after each, once the app has settled.
 //   dotnet run --project stubs/Device [script]
 // Commands (ids are the names in Resource.Id; a view without one, such as a preference's, goes by its content description):
 //   screen | type <id> <text> | tap <id> | check <id> | select <spinner-id> <text> | item <list-id> <index>
