@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
@@ -29,23 +28,9 @@ namespace QuameFen.Tests
             m_oServer = oServer;
         }
 
-        /// <summary>Starts the device on the phone folder with the commands, as DeviceRunner does but keeping the phone, so a second run is a restart; returns what it printed.</summary>
-        private string Restart(string sPhone, params string[] sCommands)
-        {
-            ProcessStartInfo oStart = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "Device.dll"))
-            {
-                RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false
-            };
-            oStart.Environment["HOME"] = oStart.Environment["XDG_DATA_HOME"] = sPhone;
-            oStart.Environment["DEVICE_LOG"] = Path.Combine(sPhone, "device.log");
-            oStart.Environment["RANGER_SERVICE_HOST"] = m_oServer.Url;
-            using Process oDevice = Process.Start(oStart);
-            oDevice.StandardInput.Write(string.Concat(sCommands.Select(s => s + "\n")));
-            oDevice.StandardInput.Close();
-            string sOutput = oDevice.StandardOutput.ReadToEnd();
-            oDevice.WaitForExit();
-            return sOutput;
-        }
+        /// <summary>Runs the device on the phone folder with the commands, keeping the phone, so a second run is a restart; returns what it printed.</summary>
+        private string Restart(string sPhone, params string[] sCommands) => DeviceRunner.Run(m_oServer.Url,
+            new Dictionary<string, string> { ["HOME"] = sPhone, ["XDG_DATA_HOME"] = sPhone, ["DEVICE_LOG"] = Path.Combine(sPhone, "device.log") }, sCommands);
 
         [Fact]
         public void AppAlertsAndAppEventsOpenFromMainAndAnEventIsSentToTheServer()
