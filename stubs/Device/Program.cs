@@ -1,7 +1,8 @@
 // Stand-in for the phone: starts the app named by RangerApp's AndroidManifest.xml on the Android stand-in,
 // then takes commands from standard input (or from a script file given as the argument) and prints the screen after each, once the app has settled.
 //   dotnet run --project stubs/Device [script]
-// Commands (ids are the names in Resource.Id; a view without one, such as a preference's, goes by its content description):
+// Commands (ids are the names in Resource.Id; a view without one, such as a preference's, goes by its content description; a command acts only on a view shown,
+// and select takes the item whose text is the one given before one that only contains it):
 //   screen | type <id> <text> | tap <id> | check <id> | select <spinner-id> <text> | item <list-id> <index>
 //   menu <item-id> | dialog ok|cancel | back | gps <lat> <lon> | wait <ms>
 // The camera app: when the app asks it for a picture (an IMAGE_CAPTURE intent), the device writes a blank PNG to the intent's output file
@@ -130,7 +131,7 @@ namespace Device
                     ActivityHost.Run(() =>
                     {
                         AdapterView oSpinner = View<AdapterView>(sArg);
-                        int iIndex = Enumerable.Range(0, oSpinner.ChildCount).FirstOrDefault(i => Texts(oSpinner.GetChildAt(i)).Contains(sRest), -1);
+                        int iIndex = Enumerable.Range(0, oSpinner.ChildCount).OrderBy(i => Texts(oSpinner.GetChildAt(i)) != sRest).FirstOrDefault(i => Texts(oSpinner.GetChildAt(i)).Contains(sRest), -1);
                         if (iIndex < 0)
                         {
                             throw new ArgumentException("no item '" + sRest + "' in " + sArg);
@@ -192,9 +193,12 @@ namespace Device
         static int IdOf(string sName) => s_oIdNames.FirstOrDefault(p => p.Value == sName, new KeyValuePair<int, string>(0, null)).Key is int iId && iId != 0
             ? iId : throw new ArgumentException("no id " + sName);
 
+        /// <summary>The view of that id or description that is shown on the screen (it and every view around it visible).</summary>
         static T View<T>(string sName) where T : View =>
-            (s_oIdNames.ContainsValue(sName) ? ActivityHost.CurrentActivity?.FindViewById(IdOf(sName)) : Described(ActivityHost.CurrentActivity?.FindViewById(global::Android.Resource.Id.Content), sName)) as T
-            ?? throw new ArgumentException("no " + typeof(T).Name + " " + sName + " on screen");
+            (s_oIdNames.ContainsValue(sName) ? ActivityHost.CurrentActivity?.FindViewById(IdOf(sName)) : Described(ActivityHost.CurrentActivity?.FindViewById(global::Android.Resource.Id.Content), sName)) is T oView && Shown(oView)
+            ? oView : throw new ArgumentException("no " + typeof(T).Name + " " + sName + " on screen");
+
+        static bool Shown(View oView) => oView == null || (oView.Visibility == ViewStates.Visible && Shown(oView.Parent));
 
         /// <summary>The view (or child of it) whose content description is the name.</summary>
         static View Described(View oView, string sName) => oView == null || oView.ContentDescription == sName ? oView

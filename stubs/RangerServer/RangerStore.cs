@@ -348,7 +348,8 @@ namespace RangerServer
             CopyVehicle(p, oViolation);
             Violations.Add(oViolation);
             AddHistory(oViolation, oSession);
-            ViolationChanged?.Invoke(null, oViolation);
+            if (sDisallowed == null)
+                ViolationChanged?.Invoke(null, oViolation);
             return ViolationReply(oViolation, sDisallowed ?? oType.Str("description") + " recorded at " + oLot.Str("name") + ".");
         }
 

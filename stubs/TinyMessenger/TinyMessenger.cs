@@ -2,8 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.Reflection;
-using System.Threading;
 using System.Threading.Tasks;
 
 namespace TinyMessenger
@@ -28,64 +26,20 @@ namespace TinyMessenger
     #region Subscription token
 
     /// <summary>
-    /// Identifies one subscription; disposing it unsubscribes.
+    /// Identifies one subscription to a hub; disposing it unsubscribes.
     /// </summary>
     public sealed class TinyMessageSubscriptionToken : IDisposable
     {
-        private static readonly MethodInfo _unsubscribeMethod = typeof(ITinyMessengerHub).GetMethod("Unsubscribe");
+        private readonly TinyMessengerHub _hub;
 
-        private readonly ITinyMessengerHub _hub;
-        private readonly Type _messageType;
-        private int _disposed;
-
-        public TinyMessageSubscriptionToken(ITinyMessengerHub hub, Type messageType)
+        internal TinyMessageSubscriptionToken(TinyMessengerHub hub)
         {
-            if (hub == null)
-            {
-                throw new ArgumentNullException(nameof(hub));
-            }
-
-            if (messageType == null || !typeof(ITinyMessage).IsAssignableFrom(messageType))
-            {
-                throw new ArgumentOutOfRangeException(nameof(messageType));
-            }
-
             _hub = hub;
-            _messageType = messageType;
         }
 
         public void Dispose()
         {
-            if (Interlocked.Exchange(ref _disposed, 1) == 0)
-            {
-                _unsubscribeMethod.MakeGenericMethod(_messageType).Invoke(_hub, new object[] { this });
-            }
-        }
-    }
-
-    #endregion
-
-    #region Proxy
-
-    /// <summary>
-    /// The proxy used when a subscriber names none: delivers straight to the subscription.
-    /// </summary>
-    public sealed class DefaultTinyMessageProxy : ITinyMessageProxy
-    {
-        private static readonly DefaultTinyMessageProxy _instance = new DefaultTinyMessageProxy();
-
-        public static DefaultTinyMessageProxy Instance
-        {
-            get { return _instance; }
-        }
-
-        private DefaultTinyMessageProxy()
-        {
-        }
-
-        public void Deliver(ITinyMessage message, ITinyMessageSubscription subscription)
-        {
-            subscription.Deliver(message);
+            _hub.Unsubscribe(this);
         }
     }
 
@@ -96,7 +50,7 @@ namespace TinyMessenger
     /// <summary>
     /// Delivers each published message to every subscriber of its type (or a base type) whose filter accepts it.
     /// Subscriptions are held until they are unsubscribed; useStrongReferences is accepted and makes no difference.
-    /// A subscriber that throws does not stop delivery to the others.
+    /// A subscriber that throws does not stop delivery to the others; a subscription's proxy, when one is given, delivers its messages.
     /// </summary>
     public sealed class TinyMessengerHub : ITinyMessengerHub
     {
@@ -154,7 +108,7 @@ namespace TinyMessenger
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction)
             where TMessage : class, ITinyMessage
         {
-            return AddSubscription(deliveryAction, m => true, DefaultTinyMessageProxy.Instance);
+            return AddSubscription(deliveryAction, m => true, null);
         }
 
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, ITinyMessageProxy proxy)
@@ -166,7 +120,7 @@ namespace TinyMessenger
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, bool useStrongReferences)
             where TMessage : class, ITinyMessage
         {
-            return AddSubscription(deliveryAction, m => true, DefaultTinyMessageProxy.Instance);
+            return AddSubscription(deliveryAction, m => true, null);
         }
 
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, bool useStrongReferences, ITinyMessageProxy proxy)
@@ -178,7 +132,7 @@ namespace TinyMessenger
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, Func<TMessage, bool> messageFilter)
             where TMessage : class, ITinyMessage
         {
-            return AddSubscription(deliveryAction, messageFilter, DefaultTinyMessageProxy.Instance);
+            return AddSubscription(deliveryAction, messageFilter, null);
         }
 
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, Func<TMessage, bool> messageFilter, ITinyMessageProxy proxy)
@@ -191,7 +145,7 @@ namespace TinyMessenger
             bool useStrongReferences)
             where TMessage : class, ITinyMessage
         {
-            return AddSubscription(deliveryAction, messageFilter, DefaultTinyMessageProxy.Instance);
+            return AddSubscription(deliveryAction, messageFilter, null);
         }
 
         public TinyMessageSubscriptionToken Subscribe<TMessage>(Action<TMessage> deliveryAction, Func<TMessage, bool> messageFilter,
@@ -205,22 +159,7 @@ namespace TinyMessenger
             ITinyMessageProxy proxy)
             where TMessage : class, ITinyMessage
         {
-            if (deliveryAction == null)
-            {
-                throw new ArgumentNullException(nameof(deliveryAction));
-            }
-
-            if (messageFilter == null)
-            {
-                throw new ArgumentNullException(nameof(messageFilter));
-            }
-
-            if (proxy == null)
-            {
-                throw new ArgumentNullException(nameof(proxy));
-            }
-
-            var oToken = new TinyMessageSubscriptionToken(this, typeof(TMessage));
+            var oToken = new TinyMessageSubscriptionToken(this);
             var oItem = new SubscriptionItem
             {
                 Proxy = proxy,
@@ -242,11 +181,11 @@ namespace TinyMessenger
         public void Unsubscribe<TMessage>(TinyMessageSubscriptionToken subscriptionToken)
             where TMessage : class, ITinyMessage
         {
-            if (subscriptionToken == null)
-            {
-                throw new ArgumentNullException(nameof(subscriptionToken));
-            }
+            Unsubscribe(subscriptionToken);
+        }
 
+        internal void Unsubscribe(TinyMessageSubscriptionToken subscriptionToken)
+        {
             lock (_subscriptionsLock)
             {
                 _subscriptions.RemoveAll(s => ReferenceEquals(s.Subscription.SubscriptionToken, subscriptionToken));
@@ -306,7 +245,14 @@ namespace TinyMessenger
                 {
                     if (oItem.Subscription.ShouldAttemptDelivery(message))
                     {
-                        oItem.Proxy.Deliver(message, oItem.Subscription);
+                        if (oItem.Proxy == null)
+                        {
+                            oItem.Subscription.Deliver(message);
+                        }
+                        else
+                        {
+                            oItem.Proxy.Deliver(message, oItem.Subscription);
+                        }
                     }
                 }
                 catch (Exception oException)

@@ -229,6 +229,14 @@ namespace QuameFen.Shared.Droid.UI.Login
 
                 if (m_oSessionModel != null)
                 {
+                    // A session still kept on the phone is resumed
+                    if (await m_oSessionModel.CheckLogin())
+                    {
+                        PopulatedFirstTime = true;
+                        LoginSuccess();
+                        return;
+                    }
+
                     int iCompanyID = await m_oSessionModel.GetCompanyID();
                     Logger.Trace("[RangerLoginFragment:UfPopulateForm] iCompanyID=" + iCompanyID);
 
