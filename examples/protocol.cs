@@ -1,6 +1,7 @@
 // Example for 003_Protocol: writes a CommLink StatusUpdate to XML and reads a MobileJobInfoResponse.
 // Run from the repository root: dotnet run examples/protocol.cs
 #:project ../003_Protocol/QuameFen.Shared.Common.csproj
+#:property PublishAot=false
 using System;
 using System.IO;
 using System.Xml.Serialization;

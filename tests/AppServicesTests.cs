@@ -28,9 +28,7 @@ namespace QuameFen.Tests
             m_oServer = oServer;
         }
 
-        /// <summary>Runs the device on the phone folder with the commands, keeping the phone, so a second run is a restart; returns what it printed.</summary>
-        private string Restart(string sPhone, params string[] sCommands) => DeviceRunner.Run(m_oServer.Url,
-            new Dictionary<string, string> { ["HOME"] = sPhone, ["XDG_DATA_HOME"] = sPhone, ["DEVICE_LOG"] = Path.Combine(sPhone, "device.log") }, sCommands);
+        private string Restart(string sPhone, params string[] sCommands) => DeviceRunner.Restart(m_oServer.Url, sPhone, sCommands);
 
         [Fact]
         public void AppAlertsAndAppEventsOpenFromMainAndAnEventIsSentToTheServer()

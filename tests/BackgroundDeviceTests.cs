@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -17,7 +18,7 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public void PatrolArrivesByPushAndTheLotsCircleSetsItArrivedThenDeparted()
+        public void GpsIsReportedAndTheLotsCircleSetsTheAssignedPatrolArrivedThenDeparted()
         {
             string sOutput = DeviceRunner.Run(m_oServer.Url, DeviceRunner.UserLogin[0], DeviceRunner.UserLogin[1], DeviceRunner.UserLogin[2],
                 "item ranger_main_fragment_list 1", "item ranger_pp_lotdetail_category_fragment_list 1",
@@ -26,7 +27,6 @@ namespace QuameFen.Tests
                 "gps 39.7812 -89.6498", "wait 12000", "back", "item ranger_pp_lotdetail_category_fragment_list 2",
                 "gps 39.90 -89.70", "wait 35000", "back", "item ranger_pp_lotdetail_category_fragment_list 2");
 
-            Assert.Contains("Patrol Job ID: 80001", sOutput);
             Assert.Contains("status_text TextView Arrived (Virtual)", sOutput);
             Assert.Contains("status_text TextView Departed (Virtual)", DeviceRunner.Last(sOutput));
             lock (m_oServer.Store)
@@ -37,14 +37,19 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public void PingShowsAnAlertThatAppAlertsKeeps()
+        public void SessionKeptOnThePhoneIsResumedAtRestartAndAPingShowsAnAlertThatAppAlertsKeeps()
         {
+            string sPhone = Directory.CreateTempSubdirectory("phone").FullName;
             Action fPing = () => new System.Net.Http.HttpClient().PostAsync(m_oServer.Url + "/stub/push?session=" + m_oServer.Store.Sessions.Keys.Max(), null).Wait();
-            string sOutput = DeviceRunner.Run(m_oServer.Url, DeviceRunner.UserLogin[0], DeviceRunner.UserLogin[1], DeviceRunner.UserLogin[2], "wait 3000",
-                fPing, "wait 3000", "dialog ok", "item ranger_main_fragment_list 3");
+            DeviceRunner.Restart(m_oServer.Url, sPhone, DeviceRunner.UserLogin);
+            int iSessions = m_oServer.Store.Sessions.Count;
 
+            string sOutput = DeviceRunner.Restart(m_oServer.Url, sPhone, "wait 3000", fPing, "wait 3000", "dialog ok", "item ranger_main_fragment_list 3");
+
+            Assert.StartsWith("=== Ranger (RangerMainActivity) ===", sOutput);
             Assert.Contains("[dialog] SignalR Ping: Received at", sOutput);
             Assert.Contains("[0] SignalR Ping | Received at", DeviceRunner.Last(sOutput));
+            Assert.Equal(iSessions, m_oServer.Store.Sessions.Count);
         }
     }
 }

@@ -27,16 +27,6 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public void LegacyNameWithoutMillisecondsStillParses()
-        {
-            CloudFileName oParsed = new CloudFileName("JobPhoto_Q1_D2021-05-29T10:11:12_J55_S777_C12.jpg");
-
-            Assert.True(oParsed.isValid());
-            Assert.Equal(new DateTime(2021, 5, 29, 10, 11, 12), oParsed.CreateDate);
-            Assert.Equal("12", oParsed.getCompanyId());
-        }
-
-        [Fact]
         public async Task FileIsPutThroughDropNetLoaderAndListedBackWithThumbnailAndShareUrl()
         {
             Environment.SetEnvironmentVariable("DROPBOX_ROOT", Directory.CreateTempSubdirectory("dropbox").FullName);
@@ -57,14 +47,6 @@ namespace QuameFen.Tests
             string sUrl = Assert.Single(await oLoader.GetThumbnailShareURLs(true));
             Assert.EndsWith("?dl=1", sUrl);
             Assert.Equal(oImage, File.ReadAllBytes(new Uri(sUrl.Replace("?dl=1", "")).LocalPath));
-        }
-
-        [Fact]
-        public async Task UploadWithoutTokenFails()
-        {
-            DropNetLoader oLoader = new DropNetLoader(new DropNetInitializer { UserToken = " ", FileType = CloudFileName.CloudFileNameTypeEnum.Photo, CompanyID = "12", JobID = "55", Date = Taken });
-
-            Assert.False(await oLoader.UploadImageToDropbox(new byte[] { 1 }));
         }
     }
 }

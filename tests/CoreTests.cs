@@ -73,16 +73,16 @@ namespace QuameFen.Tests
         {
             RecordingSender oSender = new RecordingSender();
             TinyIoCContainer.Current.Register<IOutboxSender>(oSender, typeof(PingMessage).FullName);
-            OutboxBackgroundModel oOutbox = new OutboxBackgroundModel();
+            OutboxBackgroundModel oOutbox = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
             oOutbox.Start();
 
             Assert.True(oOutbox.Add(new PingMessage { Text = "first" }, null));
-            await WaitFor(async () => await new BaseOutboxDataModel().QueryPendingCount() == 1 && (await new BaseOutboxDataModel().Peek()).TotalAttempts > 0);
+            await TestApp.WaitFor(async () => await new BaseOutboxDataModel().QueryPendingCount() == 1 && (await new BaseOutboxDataModel().Peek()).TotalAttempts > 0);
             Assert.Empty(oSender.Delivered);
 
             oSender.Fail = false;
             Assert.True(oOutbox.Add(new PingMessage { Text = "second" }, null));
-            await WaitFor(async () => oSender.Delivered.Count == 2);
+            await TestApp.WaitFor(async () => oSender.Delivered.Count == 2);
 
             Assert.Equal(new[] { "first", "second" }, oSender.Delivered);
             Assert.Equal(0, await oOutbox.GetPendingCount());
@@ -126,15 +126,6 @@ namespace QuameFen.Tests
 
             Assert.Null(await Call(500, "{\"Message\":\"There was an error processing the request.\"}"));
             Environment.SetEnvironmentVariable(BaseService.SERVICE_HOST_SETTING, null);
-        }
-
-        static async Task WaitFor(Func<Task<bool>> fCondition)
-        {
-            for (int i = 0; i < 100 && !await fCondition(); i++)
-            {
-                await Task.Delay(100);
-            }
-            Assert.True(await fCondition());
         }
     }
 }

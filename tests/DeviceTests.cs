@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Threading;
 using Xunit;
@@ -51,6 +52,10 @@ namespace QuameFen.Tests
             oDevice.WaitForExit();
             return sbOutput.ToString();
         }
+
+        /// <summary>Runs the device on this phone folder, kept between runs, so a second run is a restart.</summary>
+        public static string Restart(string sServerUrl, string sPhone, params object[] oSteps) => Run(sServerUrl,
+            new Dictionary<string, string> { ["HOME"] = sPhone, ["XDG_DATA_HOME"] = sPhone, ["DEVICE_LOG"] = Path.Combine(sPhone, "device.log") }, oSteps);
 
         /// <summary>The screen printed after the last command.</summary>
         public static string Last(string sOutput) => sOutput.Substring(sOutput.LastIndexOf("\n> ") + 1);
@@ -105,15 +110,29 @@ namespace QuameFen.Tests
 
             Assert.Contains("(RangerMainActivity)", sScreen);
             Assert.Contains("[3] Log Out", sScreen);
+            lock (m_oServer.Store)
+            {
+                var oSession = m_oServer.Store.Sessions[m_oServer.Store.Sessions.Keys.Max()];
+                Assert.Equal(("driver21", "3", "21", 102L), (oSession.Username, oSession.TruckNo, oSession.DriverNo, (long)oSession.CompanyID));
+            }
         }
 
         [Fact]
-        public void LogoutFromMainReturnsToLogin()
+        public void LogoutFromMainReturnsToLoginClosesTheSessionAndARestartOpensLogin()
         {
-            string sOutput = Device(UserLogin[0], UserLogin[1], UserLogin[2], "item ranger_main_fragment_list 5", "tap logout_fragment_logout_button");
+            string sPhone = Directory.CreateTempSubdirectory("phone").FullName;
+
+            string sOutput = DeviceRunner.Restart(m_oServer.Url, sPhone, UserLogin[0], UserLogin[1], UserLogin[2], "item ranger_main_fragment_list 5", "tap logout_fragment_logout_button");
+            string sRestart = DeviceRunner.Restart(m_oServer.Url, sPhone, "screen");
 
             Assert.Contains("logout_fragment_logout_text TextView You have been logged out.", sOutput);
             Assert.Contains("(RangerLoginActivity)", Last(sOutput));
+            Assert.Contains("(RangerLoginActivity)", Last(sRestart));
+            lock (m_oServer.Store)
+            {
+                var oSession = m_oServer.Store.Sessions[m_oServer.Store.Sessions.Keys.Max()];
+                Assert.Equal((false, "Logged out"), (oSession.IsOpen, oSession.ClosedReason));
+            }
         }
 
         [Fact]

@@ -5,15 +5,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using BririDex.Shared.Core.Database.Outbox;
 using Newtonsoft.Json.Linq;
-using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.LprAssistant;
-using QuameFen.Shared.Core.Models.PrivateProperty.LprAssistant.OutboxMessages;
 using QuameFen.Shared.Core.Models.Session;
-using QuameFen.Shared.Core.Models.Session.Credentials;
 using RangerServerApp::RangerServer;
-using TinyIoC;
 using Xunit;
 
 namespace QuameFen.Tests
@@ -139,16 +134,19 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public void ViolationsAreAddedWithTheirVehicleAndTypesAndInRepeatModeAndOneWithoutTypeIsRefused()
+        public void ViolationsAreAddedWithTheirVehicleAndTypesAndInRepeatModeAndOneWithoutTypeOrOfADisallowedTypeIsRefused()
         {
             string sAdd = "ranger_pp_lotdetail_violations_add_fragment_";
             string sOutput = Device(0, RequestPatrol().Concat(new[] { Category(4), "menu ranger_menu_item_new", $"tap {sAdd}add_button", "dialog ok",
                 $"select {sAdd}violationtype_spinner1 Fire lane", $"select {sAdd}violationtype_spinner2 Handicapped space", $"select {sAdd}color_spinner Red",
                 $"select {sAdd}make_spinner Honda", $"select {sAdd}model_spinner Civic", $"select {sAdd}licensestate_spinner Indiana", $"type {sAdd}licensenumber_edit ADD1",
                 $"type {sAdd}year_edit 2018", $"type {sAdd}vin_edit 1HGCM82633A004352", $"type {sAdd}spacelandmark_edit 12", $"type {sAdd}drivernotes_edit blocking hydrant",
-                $"tap {sAdd}add_button", "dialog ok", "dialog ok" }).Concat(AddRepeat("No permit displayed", "REP1")).Append("dialog ok").ToArray());
+                $"tap {sAdd}add_button", "dialog ok", "dialog ok" }).Concat(AddRepeat("No permit displayed", "REP1")).Append("dialog ok")
+                .Concat(AddRepeat("Overnight parking", "DIS1")).Append("dialog ok").ToArray());
 
             Assert.Contains("[dialog] Validation Error: Please choose a Violation Type.", sOutput);
+            Assert.Contains("[dialog] Violation not Created: Violation could not be created.\n\nReason: Overnight parking is allowed", sOutput.Replace("\r", ""));
+            Assert.DoesNotContain("Plate: DIS1", DeviceRunner.Last(sOutput));
             JObject[] oAdded = Saved("ADD1");
             Assert.Equal(new[] { 11L, 13L }, oAdded.Select(o => o.Long("violationTypeID")));
             Assert.All(oAdded, o => Assert.Equal("2018 Red Honda Civic IN 1HGCM82633A004352 12 blocking hydrant",
@@ -186,32 +184,18 @@ namespace QuameFen.Tests
 
         #region LPR assistant
 
-        /// <summary>What the app registers: the outbox (a singleton started on login) and the LPR assistant as the sender of its messages.</summary>
-        private static readonly OutboxBackgroundModel s_oOutbox = RegisterOutbox();
-
-        private static OutboxBackgroundModel RegisterOutbox()
-        {
-            OutboxBackgroundModel oOutbox = new OutboxBackgroundModel();
-            TinyIoCContainer.Current.Register(oOutbox);
-            TinyIoCContainer.Current.Register<IOutboxSender>(new LprAssistantModel(), typeof(SaveSupplementalDataOutboxMessage).FullName);
-            return oOutbox;
-        }
-
         [Fact]
         public async Task LprSupplementalDataGoesOutThroughTheOutbox()
         {
             TestApp.Start();
             m_oServer.Use();
-            _ = s_oOutbox;
             await TestApp.Login();
             try
             {
                 Assert.True(await TestApp.Queued(() => new LprAssistantModel().AddSupplementalData("LPR7", "IL", "Row 3", "rear plate", "LPR7", 0.97, "IL", 0.88, 1, new List<string> { "lpr-1.jpg" })));
 
                 JObject oSaved = null;
-                for (int i = 0; i < 100 && (oSaved = Read(o => o.SupplementalData.FirstOrDefault(d => d.Str("License") == "LPR7"))) == null; i++)
-                    await Task.Delay(100);
-                Assert.NotNull(oSaved);
+                await TestApp.WaitFor(async () => (oSaved = Read(o => o.SupplementalData.FirstOrDefault(d => d.Str("License") == "LPR7"))) != null);
                 Assert.Equal("IL Row 3 rear plate 0.97 0.88 lpr-1.jpg", string.Join(" ", oSaved.Str("LicenseState"), oSaved.Str("Location"), oSaved.Str("DriverNotes"),
                     oSaved.Str("LPRLicenseConfidence"), oSaved.Str("LPRLicenseStateConfidence"), oSaved.Field("Images")[0]));
                 Assert.Equal(Read(o => o.Sessions.Keys.Max()), oSaved.Long("SessionID"));

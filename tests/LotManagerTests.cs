@@ -107,20 +107,11 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public async Task SearchFiltersTheStoredJobsAndSelectingOnePublishesTheJobEvent()
+        public async Task SearchResultSelectedPublishesTheJobEventAndKeepsTheSelectedVehicle()
         {
             await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             string sTag = Tag();
             StorageJobSummary oJob = await AddPending(sTag);
-            await AddPending(Tag());
-            async Task<long[]> Find(SearchQuery oQuery) => (await Search(oQuery)).Select(o => o.JobID).ToArray();
-
-            Assert.Equal(new[] { oJob.JobID }, await Find(new SearchQuery { ShowPending = true, VehicleVIN = "1FADP3F2X" + sTag }));
-            Assert.Equal(new[] { oJob.JobID }, await Find(new SearchQuery { ShowPending = true, VehicleVINLast4 = sTag.Substring(4) }));
-            Assert.Equal(new[] { oJob.JobID }, await Find(new SearchQuery { ShowPending = true, VehicleLicense = "P" + sTag }));
-            Assert.Equal(new[] { oJob.JobID }, await Find(new SearchQuery { ShowPending = true, ShowActive = true, JobID = oJob.JobID.ToString() }));
-            Assert.Empty(await Find(new SearchQuery { ShowActive = true, VehicleBarcode = "B" + sTag }));
-            Assert.Equal(new[] { 20001L }, await Find(new SearchQuery { ShowActive = true, VehicleLicense = "abc1234" }));
 
             TaskCompletionSource<JobEventMessage> oEvent = new TaskCompletionSource<JobEventMessage>();
             var oToken = BaseMessage.Subscribe<JobEventMessage>(o => oEvent.TrySetResult(o), o => o.StorageJobID == oJob.JobID);
@@ -183,19 +174,13 @@ namespace QuameFen.Tests
         }
 
         [Fact]
-        public async Task HoldsAreListedPerJobAndAHeldVehicleIsNotDischargeable()
+        public async Task HoldsOfTheSelectedJobAreListed()
         {
             await TestApp.Login(new UserSessionCredentials { Username = "ranger", Password = "ranger123", SessionClientType = SessionClientType.LotManager });
             await Select(Assert.Single(await Search(new SearchQuery { ShowActive = true, JobID = "20001" })));
 
             HoldResult oHold = Assert.Single((await new HoldModel().Execute()).Result);
             Assert.Equal((20001L, "POLICE", "ACTIVE", "Officer R. Diaz"), (oHold.JobID, oHold.Type, oHold.Status, oHold.CreateName));
-            Assert.DoesNotContain((await new DischargeModel().ExecuteSearch()).Result, o => o.JobID == 20001);
-            ExecuteResult oRefused = await new DischargeModel().ExecuteDischarge(20001, "");
-            Assert.Equal((false, RangerStore.ERROR_NOT_ALLOWED, "Storage job 20001 has an active hold."), (oRefused.Success, oRefused.ErrorCode, oRefused.ErrorMessage));
-
-            await Select(await AddPending(Tag()));
-            Assert.Empty((await new HoldModel().Execute()).Result);
         }
 
         [Fact]

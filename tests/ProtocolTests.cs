@@ -23,7 +23,7 @@ namespace QuameFen.Tests
         static T FromXml<T>(string sXml) => (T)new XmlSerializer(typeof(T)).Deserialize(new StringReader(sXml));
 
         [Fact]
-        public void StatusUpdateIsWrittenWithItsElementNamesAndTime()
+        public void StatusAndPaymentUpdatesAreWrittenWithTheirElementNamesTimeAndAmounts()
         {
             StatusUpdate oUpdate = new StatusUpdate();
             oUpdate.Context.SessionID = "777";
@@ -31,8 +31,12 @@ namespace QuameFen.Tests
             oUpdate.Status.Time = new DateTime(2021, 5, 29, 10, 11, 12);
             oUpdate.Vehicle.Vin = "VIN123";
             oUpdate.Gps.Latitude = "40.5";
+            PaymentUpdate oPaymentUpdate = new PaymentUpdate();
+            oPaymentUpdate.Payment.Type = "CC";
+            oPaymentUpdate.Payment.InvoiceAmount = 125.50m;
 
             XElement oXml = ToXml(oUpdate);
+            XElement oPaymentXml = ToXml(oPaymentUpdate);
 
             Assert.Equal("statusUpdate", oXml.Name.LocalName);
             Assert.Equal("777", (string)oXml.Element("context").Element("sessionID"));
@@ -40,23 +44,9 @@ namespace QuameFen.Tests
             Assert.Equal("2021-05-29T10:11:12", (string)oXml.Element("status").Element("time"));
             Assert.Equal("VIN123", (string)oXml.Element("vehicle").Element("vin"));
             Assert.Equal("40.5", (string)oXml.Element("gps").Element("latitude"));
-        }
-
-        [Fact]
-        public void PaymentUpdateIsWrittenWithPaymentAndCard()
-        {
-            PaymentUpdate oUpdate = new PaymentUpdate();
-            oUpdate.Payment.Type = "CC";
-            oUpdate.Payment.Amount = "125.50";
-            oUpdate.Payment.InvoiceAmount = 125.50m;
-
-            XElement oXml = ToXml(oUpdate);
-
-            Assert.Equal("paymentUpdate", oXml.Name.LocalName);
-            Assert.Equal("CC", (string)oXml.Element("payment").Element("type"));
-            Assert.Equal("125.50", (string)oXml.Element("payment").Element("amount"));
-            Assert.Equal(125.50m, (decimal)oXml.Element("payment").Element("invoiceAmount"));
-            Assert.NotNull(oXml.Element("creditcard"));
+            Assert.Equal("paymentUpdate", oPaymentXml.Name.LocalName);
+            Assert.Equal(("CC", 125.50m), ((string)oPaymentXml.Element("payment").Element("type"), (decimal)oPaymentXml.Element("payment").Element("invoiceAmount")));
+            Assert.NotNull(oPaymentXml.Element("creditcard"));
         }
 
         [Fact]

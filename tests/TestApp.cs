@@ -1,11 +1,14 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Android.Runtime;
 using BririDex.Shared.Core.Geolocation;
 using BririDex.Shared.Core.Geolocation.XamarinEssentials;
 using BririDex.Shared.Core.Database;
 using QuameFen.Shared.Core.Database;
+using QuameFen.Ranger;
 using QuameFen.Shared.Core.Models.Common;
+using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.Session;
 using QuameFen.Shared.Core.Models.Session.Credentials;
 using TinyIoC;
@@ -19,7 +22,7 @@ using Xunit;
 namespace QuameFen.Tests
 {
     /// <summary>
-    /// Registers what the library resolves and the Android application would register: a database on a temp file and the messenger hub.
+    /// Registers what the library resolves and the Android application would register: a database on a temp file, the messenger hub, the outbox and its senders.
     /// </summary>
     public static class TestApp
     {
@@ -32,6 +35,14 @@ namespace QuameFen.Tests
             TinyIoCContainer.Current.Register<ITinyMessengerHub>(new TinyMessengerHub());
             TinyIoCContainer.Current.Register(new ConfigurationDataModel());
             TinyIoCContainer.Current.Register<IGeolocationManager>(Position);
+            TinyIoCContainer.Current.Register(new OutboxBackgroundModel());
+            new Senders();
+        }
+
+        /// <summary>The app's own registration of the outbox's senders (RangerApplication.RegisterModels), without the rest of its start.</summary>
+        private class Senders : RangerApplication
+        {
+            public Senders() : base(IntPtr.Zero, JniHandleOwnership.DoNotTransfer) => RegisterModels();
         }
 
         public static void Start() { }
@@ -55,6 +66,14 @@ namespace QuameFen.Tests
             return false;
         }
 
+        /// <summary>Waits until the condition holds (at most iSeconds).</summary>
+        public static async Task WaitFor(Func<Task<bool>> fDone, int iSeconds = 20)
+        {
+            for (int i = 0; i < iSeconds * 10 && !await fDone(); i++)
+                await Task.Delay(100);
+            Assert.True(await fDone());
+        }
+
         /// <summary>
         /// The phone's position as the tests set it.
         /// </summary>
@@ -63,11 +82,10 @@ namespace QuameFen.Tests
         public class FixedGeolocation : IGeolocationManager
         {
             public IGeolocationPosition LastPosition { get; set; } = new GeolocationPosition { Latitude = 40.7128, Longitude = -74.006, Timestamp = DateTimeOffset.Now };
-            public event EventHandler<GeolocationPositionChangedEventArgs> PositionChanged;
+            public event EventHandler<GeolocationPositionChangedEventArgs> PositionChanged { add { } remove { } }
             public bool StartListening() => true;
             public bool StartListening(int iTimeoutInSeconds) => true;
             public void StopListening() { }
-            public void MoveTo(IGeolocationPosition oPosition) => PositionChanged?.Invoke(this, new GeolocationPositionChangedEventArgs(LastPosition = oPosition));
         }
     }
 }
