@@ -232,6 +232,8 @@ namespace QuameFen.Shared.Droid.UI.Login
                     // A session still kept on the phone is resumed
                     if (await m_oSessionModel.CheckLogin())
                     {
+                        Logger.Trace("[RangerLoginFragment:UfPopulateForm] Session resumed");
+
                         PopulatedFirstTime = true;
                         LoginSuccess();
                         return;
