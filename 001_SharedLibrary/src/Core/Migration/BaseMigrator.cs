@@ -133,7 +133,7 @@ namespace BririDex.Shared.Core.App.Migration
                 && sDataVersion.Length > 0
                 && AppVersions != null)
             {
-                iIndex                              = AppVersions.FindIndex(oAppVersion => sDataVersion.StartsWith(oAppVersion.Version));
+                iIndex                              = AppVersions.FindIndex(oAppVersion => sDataVersion.Equals(oAppVersion.Version) || sDataVersion.StartsWith(oAppVersion.Version + BUILD_DELIMITER));
             }
 
             Logger.Trace("[BaseMigrator:IndexOfMatchingDataVersion] iIndex=" + iIndex.ToString());
