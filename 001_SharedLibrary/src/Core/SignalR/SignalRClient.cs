@@ -451,7 +451,7 @@ namespace BririDex.Shared.Core.Communication.SignalR
                     && sHostMethodName != null)
                 {
                     m_oHubProxy.Invoke(sHostMethodName
-                        , args);
+                        , args).Wait();
                     bSuccess = true;
                 }
             }
