@@ -108,10 +108,18 @@ namespace Java.Text
     public class DecimalFormat : Java.Lang.Object
     {
         private readonly string m_sPattern;
+        private readonly CultureInfo m_oCulture;
 
         public DecimalFormat(string pattern)
         {
             m_sPattern = pattern;
+            m_oCulture = CultureInfo.CurrentCulture;
+        }
+
+        public DecimalFormat(string pattern, DecimalFormatSymbols symbols)
+        {
+            m_sPattern = pattern;
+            m_oCulture = symbols.Culture;
         }
 
         public Java.Math.RoundingMode RoundingMode { get; set; }
@@ -126,13 +134,36 @@ namespace Java.Text
                 ? decimal.Truncate(number.Value * dScale) / dScale
                 : decimal.Round(number.Value, iDecimals);
             string sFormat = sInteger.Substring(0, sInteger.Length - 1) + "0" + (iDecimals > 0 ? "." + new string('0', iDecimals) : "");
-            return dValue.ToString(sFormat, CultureInfo.InvariantCulture) + (iPoint >= 0 && iDecimals == 0 ? "." : "");
+            return dValue.ToString(sFormat, m_oCulture) + (iPoint >= 0 && iDecimals == 0 ? m_oCulture.NumberFormat.NumberDecimalSeparator : "");
         }
+    }
+
+    /// <summary>The separators of a locale.</summary>
+    public class DecimalFormatSymbols : Java.Lang.Object
+    {
+        public DecimalFormatSymbols(Java.Util.Locale locale)
+        {
+            Culture = locale.Culture;
+        }
+
+        internal CultureInfo Culture { get; }
     }
 }
 
 namespace Java.Util
 {
+    public sealed class Locale : Java.Lang.Object
+    {
+        public static readonly Locale Us = new Locale(CultureInfo.GetCultureInfo("en-US"));
+
+        private Locale(CultureInfo oCulture)
+        {
+            Culture = oCulture;
+        }
+
+        internal CultureInfo Culture { get; }
+    }
+
     public interface IEnumeration
     {
         bool HasMoreElements { get; }

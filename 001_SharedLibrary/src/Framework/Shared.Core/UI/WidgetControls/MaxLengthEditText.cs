@@ -81,6 +81,7 @@ namespace Shared.Droid.QuameFen.Shared.Droid.UI.Controls
 
         public void BeforeTextChanged(global::Java.Lang.ICharSequence s, int start, int count, int after)
         {
+            prevString = s?.ToString();
         }
 
         public void OnTextChanged(global::Java.Lang.ICharSequence s, int start, int before, int count)
@@ -117,6 +118,11 @@ namespace Shared.Droid.QuameFen.Shared.Droid.UI.Controls
                 lastVal = formatInteger(v);
             }
 
+            if (lastVal.Length > CurrencyEditText.MAX_LENGTH && prevString != null)
+            {
+                lastVal = prevString;
+            }
+
             mEditText.RemoveTextChangedListener(this);
             mEditText.Text = lastVal;
 
@@ -135,7 +141,7 @@ namespace Shared.Droid.QuameFen.Shared.Droid.UI.Controls
             Java.Math.BigDecimal parsed = new Java.Math.BigDecimal(str);
             global::Java.Text.DecimalFormat formatter =
                     new global::Java.Text.DecimalFormat(
-                            prefix + "#,###");
+                            prefix + "#,###", new global::Java.Text.DecimalFormatSymbols(global::Java.Util.Locale.Us));
             return formatter.Format(parsed);
         }
 
@@ -151,7 +157,7 @@ namespace Shared.Droid.QuameFen.Shared.Droid.UI.Controls
             // example pattern #,###.00
             global::Java.Text.DecimalFormat formatter =
                     new global::Java.Text.DecimalFormat(
-                            prefix + "#,###." + getDecimalPattern(str));
+                            prefix + "#,###." + getDecimalPattern(str), new global::Java.Text.DecimalFormatSymbols(global::Java.Util.Locale.Us));
 
             formatter.RoundingMode = Java.Math.RoundingMode.Down;
 
