@@ -243,7 +243,7 @@ namespace QuameFen.Shared.Core.Database.PrivateProperty.Properties
 
             if (SpaceID.HasValue)
             {
-                oQueryResult = await base.Query<Space, string>((Space s) => s.LotID == SpaceID.Value, (Space s) => s.Name, true);
+                oQueryResult = await base.Query<Space, string>((Space s) => s.SpaceID == SpaceID.Value, (Space s) => s.Name, true);
             } else {
                 oQueryResult = await base.Query<Space, string>(null, (Space s) => s.Name, true);
             }
