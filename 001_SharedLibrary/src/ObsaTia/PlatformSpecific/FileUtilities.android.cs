@@ -38,6 +38,7 @@ namespace BririDex.Shared.Core.Utilities
                 catch (Java.IO.IOException ex)
                 {
                     Logger.Trace(string.Format("[FileUtilities:CreateFile] EXCEPTION E={0}", ex));
+                    return false;
                 }
                 finally
                 {
