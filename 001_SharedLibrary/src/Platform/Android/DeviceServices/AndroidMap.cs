@@ -82,7 +82,11 @@ namespace BririDex.Shared.Droid.DeviceServices
 		public bool ShowNavigation(string sStreet,string sCity,string sState,string sZIP)
 		{
 			Logger.Trace("[AndroidMap:ShowNavigation:1]");
-			return LaunchGoogleNavigation(string.Format("google.navigation:q={0},{1}+{2}+{3}", sStreet, sCity, sState, sZIP));
+			return LaunchGoogleNavigation(string.Format("google.navigation:q={0},{1}+{2}+{3}",
+																System.Uri.EscapeDataString(sStreet.ForceString()),
+																System.Uri.EscapeDataString(sCity.ForceString()),
+																System.Uri.EscapeDataString(sState.ForceString()),
+																System.Uri.EscapeDataString(sZIP.ForceString())));
 		}
 
 		protected bool LaunchGoogleNavigation(string sQuery)
