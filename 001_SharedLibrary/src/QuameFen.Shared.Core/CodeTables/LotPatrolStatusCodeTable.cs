@@ -42,7 +42,7 @@ namespace QuameFen.Shared.Core.CodeTables
             {
                 this.Add(new CodeTableElement<string, string>("Clear", STATUS_CLEAR, 10));
             }
-            else if (!sCurrentStatus.ToUpper().Equals(STATUS_UNASSIGNED))
+            else if (!sCurrentStatus.ToUpper().Equals(STATUS_UNASSIGNED) && !sCurrentStatus.ToUpper().Equals(STATUS_CLEAR) && !sCurrentStatus.ToUpper().Equals(STATUS_CANCEL))
             {
                 this.Add(new CodeTableElement<string, string>("Assigned", STATUS_ASSIGNED, 10));
                 this.Add(new CodeTableElement<string, string>("Unassigned", STATUS_UNASSIGNED, 20));
