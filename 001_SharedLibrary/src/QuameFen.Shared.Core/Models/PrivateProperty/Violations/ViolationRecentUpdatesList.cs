@@ -42,7 +42,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Violations
         {
             Logger.Trace("[ViolationRecentUpdatesList:IsRecentlyUpdated] lViolationID=" + lViolationID);
 
-            var bUpdated = base.Contains(lViolationID);
+            var bUpdated = ((DateTime.Now - this.LastUpdatedTimestamp).TotalSeconds <= SECONDS_TO_KEEP_LIST) && base.Contains(lViolationID);
 
             Logger.Trace("[ViolationRecentUpdatesList:IsRecentlyUpdated] bUpdated=" + bUpdated);
 
