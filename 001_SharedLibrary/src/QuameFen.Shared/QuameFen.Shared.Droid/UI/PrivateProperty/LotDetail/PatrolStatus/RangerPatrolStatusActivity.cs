@@ -231,12 +231,21 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.LotDetail.PatrolStatus
 
             System.Threading.ThreadPool.QueueUserWorkItem(new System.Threading.WaitCallback(async (cb) =>
             {
-                PatrolModel oPatrolModel = new PatrolModel();
-                Core.Database.PrivateProperty.Patrols.Patrol oPatrol = await oPatrolModel.GetPatrol();
-                if (await oPatrolModel.UpdatePatrolStatus(oPatrol, this.m_oStatusListManager.GetSelected().Code))
-                        this.SaveSuccess();
-                else
+                try
+                {
+                    PatrolModel oPatrolModel = new PatrolModel();
+                    Core.Database.PrivateProperty.Patrols.Patrol oPatrol = await oPatrolModel.GetPatrol();
+                    if (oPatrol != null && this.m_oStatusListManager != null && this.m_oStatusListManager.GetSelected() != null
+                        && await oPatrolModel.UpdatePatrolStatus(oPatrol, this.m_oStatusListManager.GetSelected().Code))
+                            this.SaveSuccess();
+                    else
+                        this.SaveFailure(-1, "Failed to save status");
+                }
+                catch (Exception ex)
+                {
+                    Logger.Trace("[RangerEditPatrolStatusFragment:PerformSave] " + ex.Message);
                     this.SaveFailure(-1, "Failed to save status");
+                }
             }));
         }
 
