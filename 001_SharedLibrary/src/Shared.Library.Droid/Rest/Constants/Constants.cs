@@ -15,7 +15,7 @@ namespace QuameFen.Shared.Core.App
 #if DEBUG
         public const string RANGER_HOST = RANGER_HOST_TEST;
 #else
-        public const string RANGER_HOST = RANGER_HOST_TEST;
+        public const string RANGER_HOST = RANGER_HOST_PRODUCTION;
 #endif
     }
 }
