@@ -4,7 +4,9 @@ using System;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
+using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.UI.Alert;
+using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.Push;
 using QuameFen.Shared.Core.Models.Session;
@@ -62,7 +64,13 @@ namespace QuameFen.Tests
         /// <summary>Requests a patrol for lot 3001 and waits until the push has brought it into the app and was acknowledged; returns the job and the push's id.</summary>
         private async Task<(long PatrolJobID, string MessageID)> RequestPatrolByPush(long lSessionID)
         {
+            Store.RefuseCallsUntil = DateTime.MaxValue;     // the first try fails: the request stays in the outbox until it is sent
             Assert.True(await TestApp.Queued(() => new PatrolModel().RequestPatrolAssignment(3001, false)));
+            await TestApp.WaitFor(async () => (await new BaseOutboxDataModel().Peek())?.TotalAttempts > 0);
+            Store.RefuseCallsUntil = DateTime.MinValue;
+            OutboxBackgroundModel oOutbox = TinyIoCContainer.Current.Resolve<OutboxBackgroundModel>();
+            oOutbox.PleaseStop();
+            oOutbox.Start();
             await TestApp.WaitFor(async () => Read(o => o.Sessions[lSessionID].AssignedPatrolJobIDs.Count > 0 && o.Sessions[lSessionID].AcknowledgedPushIDs.Count > 0));
             long lPatrolJobID = Read(o => o.Sessions[lSessionID].AssignedPatrolJobIDs.Single());
             await TestApp.WaitFor(async () => await new PatrolModel().GetPatrol(lPatrolJobID) != null);

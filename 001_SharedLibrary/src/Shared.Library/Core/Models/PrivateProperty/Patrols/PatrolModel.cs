@@ -1174,7 +1174,6 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:ExecuteSaveFromSession] EXEPTION E=" + e);
 			}
 
-			oResult.Success = true;
 			Logger.Trace("[PatrolModel:ExecuteSaveFromSession] oResult=" + oResult);
 
 			return oResult;
