@@ -85,7 +85,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.Login)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleLogin(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleLogin(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.JobsPhotos)
                 .Permit(SMTrigger.Failure, SMState.Failed);
@@ -93,7 +93,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.JobsPhotos)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleJobPhotos(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleJobPhotos(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.LocalJobPhotos)
                 .Permit(SMTrigger.Failure, SMState.Failed);
@@ -101,7 +101,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.LocalJobPhotos)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleLocalJobPhotos(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleLocalJobPhotos(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.ViolatonPhotos)
                 .Permit(SMTrigger.Failure, SMState.Failed);
@@ -109,7 +109,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.ViolatonPhotos)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleViolationPhotos(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleViolationPhotos(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.LocalViolatonPhotos)
                 .Permit(SMTrigger.Failure, SMState.Failed);
@@ -117,7 +117,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.LocalViolatonPhotos)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleLocalViolationPhotos(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleLocalViolationPhotos(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.Successful)
                 .Permit(SMTrigger.Failure, SMState.Failed);
@@ -125,7 +125,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.Successful)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleSuccessful(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleSuccessful(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.Complete)
                 .Permit(SMTrigger.Failure, SMState.Complete);
@@ -133,7 +133,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.Failed)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleFailed(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleFailed(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.Complete)
                 .Permit(SMTrigger.Failure, SMState.Complete);
@@ -141,12 +141,24 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
             oStateMachine.Configure(SMState.Complete)
                 .OnEntry(async t =>
                 {
-                    oStateMachine.Fire(await HandleComplete(oDropboxThumbnailRequest));
+                    oStateMachine.Fire(await RunHandler(() => HandleComplete(oDropboxThumbnailRequest)));
                 })
                 .Permit(SMTrigger.Success, SMState.Ready)
                 .Permit(SMTrigger.Failure, SMState.Ready);
 
             return oStateMachine;
+        }
+        private async Task<SMTrigger> RunHandler(Func<Task<SMTrigger>> oHandler)
+        {
+            try
+            {
+                return await oHandler();
+            }
+            catch (Exception ex)
+            {
+                Logger.Trace("[DropboxThumbnailGenerator:RunHandler] Exception=" + ex.Message);
+                return SMTrigger.Failure;
+            }
         }
         protected async Task<SMTrigger> HandleLogin(DropboxThumbnailRequest oDropboxThumbnailRequest)
         {
