@@ -126,6 +126,11 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationSumm
         {
             Logger.Trace("[RangerEditViolationSummaryFragment:PerformSave]");
 
+            if (m_oVehicleColorListManager == null || m_oVehicleMakeModelListManager == null || m_oStateListManager == null)
+            {
+                return;
+            }
+
             EditViolationHelper oHelper = ViolationSavePrepare();
             Logger.Trace("[RangerEditViolationSummaryFragment:PerformSave] oHelper=" + StringUtilities.ForceString(oHelper));
 
