@@ -57,9 +57,12 @@ namespace QuameFen.Tests
         {
             public bool Fail = true;
             public readonly List<string> Delivered = new List<string>();
+            public TaskCompletionSource Sending, Release;
 
             public async Task<bool> SendMessage(OutboxMessage oOutboxMessage)
             {
+                Sending?.TrySetResult();
+                await (Release?.Task ?? Task.CompletedTask);
                 if (!Fail)
                 {
                     Delivered.Add(JsonConvert.DeserializeObject<PingMessage>(oOutboxMessage.MessageJson).Text);
@@ -86,6 +89,16 @@ namespace QuameFen.Tests
 
             Assert.Equal(new[] { "first", "second" }, oSender.Delivered);
             Assert.Equal(0, await oOutbox.GetPendingCount());
+
+            (oSender.Sending, oSender.Release) = (new TaskCompletionSource(), new TaskCompletionSource());   // a logout and a login while a message is being sent
+            Assert.True(oOutbox.Add(new PingMessage { Text = "third" }, null));
+            await oSender.Sending.Task;
+            oOutbox.PleaseStop();
+            oOutbox.Start();
+            oSender.Release.SetResult();
+            await TestApp.WaitFor(async () => oSender.Delivered.Count == 3);
+            Assert.True(oOutbox.Add(new PingMessage { Text = "fourth" }, null));
+            await TestApp.WaitFor(async () => oSender.Delivered.Count == 4);
             oOutbox.PleaseStop();
         }
 

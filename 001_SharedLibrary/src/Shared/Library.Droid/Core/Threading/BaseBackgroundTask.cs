@@ -56,13 +56,18 @@ namespace BririDex.Shared.Core.Threading
 
       lock ( m_oLock )
       {
-        if ( !m_bRunning )
+        if ( !m_bRunning || m_bPleaseStop )
         {
+          bool bLoopActive = m_bRunning;
+
           Logger.Trace ("[BaseBackgroundTask:Start:" + m_sFriendlyName + "] Starting...");
 
           m_bRunning = true;
           m_bPleaseStop = false;
-          CheckTokenSource (true);
+          if ( !bLoopActive )
+          {
+            CheckTokenSource (true);
+          }
 
           T oTemp;
           while ( m_oTaskParameters.TryDequeue (out oTemp ) ) { }
@@ -73,7 +78,10 @@ namespace BririDex.Shared.Core.Threading
             m_oTaskParameters.Enqueue (DelayParameter);
           }
 
-          ThreadPool.QueueUserWorkItem (o => { BackgroundAsync (); });
+          if ( !bLoopActive )
+          {
+            ThreadPool.QueueUserWorkItem (o => { BackgroundAsync (); });
+          }
           Logger.Trace ("[BaseBackgroundTask:Start:" + m_sFriendlyName + "] ...Started.  Now=" + DateTime.Now.ToLongTimeString ());
           bSuccess = true;
         }
@@ -261,7 +269,17 @@ namespace BririDex.Shared.Core.Threading
         }
       }
 
-      m_bRunning = false;
+      lock ( m_oLock )
+      {
+        if ( m_bPleaseStop )
+        {
+          m_bRunning = false;
+        }
+        else
+        {
+          ThreadPool.QueueUserWorkItem (o => { BackgroundAsync (); });
+        }
+      }
 
       Logger.Trace ("[BaseBackgroundTask:BackgroundAsync:" + m_sFriendlyName + "] Complete");
     }
