@@ -110,7 +110,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationStat
             {
                 var oModel = new ViolationModel();
                 var oViolation = await oModel.GetViolation();
-                if(await oModel.UpdateViolationStatus(oViolation, m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text, "")))
+                if(m_oStatusListManager != null && await oModel.UpdateViolationStatus(oViolation, m_oStatusListManager.GetSelected().Code, this.GetTextViewValue(Resource.Id.ranger_pp_violationdetail_violationstatus_edit_fragment_drivernotes_text, "")))
                 {
                     this.SaveSuccess();
                 }
