@@ -298,6 +298,7 @@ namespace BririDex.Shared.Droid.UI
 			// -------------------------------
 			// HANDLE ACTION BAR EVENTS
 			// -------------------------------
+			bReturn = HandleActionBarMenu(item.ItemId);
 			if (!bReturn)
 			{
 				bReturn = base.OnOptionsItemSelected(item);
