@@ -94,7 +94,13 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationLoca
 		{
 			Logger.Trace("[RangerViolationLocationMapFragment:UpdateMap]");
 
-			Activity.RunOnUiThread(() =>
+			var oActivity = Activity;
+			if (oActivity == null)
+			{
+				return;
+			}
+
+			oActivity.RunOnUiThread(() =>
 			{
 				if (GoogleMap != null)
 				{
@@ -108,7 +114,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationLoca
 					LatLng oInitialLatLng = null;
 
 					// Our cluster manager
-					this.ClusterManager = new ClusterManager(Activity, GoogleMap);
+					this.ClusterManager = new ClusterManager(oActivity, GoogleMap);
 					GoogleMap.SetOnCameraChangeListener(this.ClusterManager);
 					GoogleMap.SetOnMarkerClickListener(this.ClusterManager);
 
@@ -166,7 +172,7 @@ namespace QuameFen.Shared.Droid.UI.PrivateProperty.ViolationDetail.ViolationLoca
 
 					// Initialize cluster marker window
 					ClusterManager.MarkerCollection.SetOnInfoWindowAdapter(
-						new ViolationInfoWindowAdapter(Activity, Activity.LayoutInflater, null));
+						new ViolationInfoWindowAdapter(oActivity, oActivity.LayoutInflater, null));
 
 					// Determine the camera position
 					var oPositionBuilder = new CameraPosition.Builder();
