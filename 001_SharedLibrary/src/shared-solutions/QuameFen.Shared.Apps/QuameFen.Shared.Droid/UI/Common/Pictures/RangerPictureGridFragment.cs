@@ -177,6 +177,7 @@ namespace QuameFen.Shared.Droid.UI.Common.Pictures
 			catch(Exception E)
 			{
 				Logger.Trace("[RangerPictureGridFragment:LoadUrlsExecute] ERROR="+E.Message);
+				LoadUrlsComplete();
 			}
 
 			Logger.Trace("[RangerPictureGridFragment:LoadUrlsExecute] bSuccess="+bSuccess);
