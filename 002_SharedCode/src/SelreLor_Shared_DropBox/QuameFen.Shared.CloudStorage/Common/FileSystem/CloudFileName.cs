@@ -687,10 +687,10 @@ namespace QuameFen.Shared.CloudStorage.Common.FileSystem
                     bRes = (m_eFiletype.Equals(fileName.m_eFiletype)
                             && m_dDate.Equals(fileName.m_dDate)
                             && m_sFilename.Equals(fileName.m_sFilename)
-                            && m_sSequence.Equals(fileName.m_sSequence)
-                            && m_sAbbreviation.Equals(fileName.m_sAbbreviation) 
-                            && m_sViolationId.Equals(fileName.m_sViolationId) 
-                            && m_sTemporaryId.Equals(fileName.m_sTemporaryId)
+                            && string.Equals(m_sSequence, fileName.m_sSequence)
+                            && string.Equals(m_sAbbreviation, fileName.m_sAbbreviation) 
+                            && string.Equals(m_sViolationId, fileName.m_sViolationId) 
+                            && string.Equals(m_sTemporaryId, fileName.m_sTemporaryId)
                             && m_sDriverId.Equals(fileName.m_sDriverId)
                             && base.Same((CloudFolderName)fileName));
                 }

@@ -362,8 +362,8 @@ namespace QuameFen.Shared.CloudStorage.Common.FileSystem
             && m_sSessionId.Equals(test.m_sSessionId)
             && m_sJobId.Equals(test.m_sJobId)
             && m_sMasterJobId.Equals(test.m_sMasterJobId)
-            && m_sViolationId.Equals(test.m_sViolationId)
-            && m_sTemporaryId.Equals(test.m_sTemporaryId)
+            && string.Equals(m_sViolationId, test.m_sViolationId)
+            && string.Equals(m_sTemporaryId, test.m_sTemporaryId)
             && m_sPath.Equals(test.m_sPath)
             && m_sDriverId.Equals(test.m_sDriverId);
         }
