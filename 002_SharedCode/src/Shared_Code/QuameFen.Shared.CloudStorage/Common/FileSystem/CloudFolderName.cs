@@ -188,7 +188,7 @@ namespace QuameFen.Shared.CloudStorage.Common.FileSystem
           m_eFolderType = CloudFolderNameTypeEnum.Photo;
           bSuccess = true;
         }
-        else if (m_sPath.Contains(FOLDER_NAME_JOB_SIGNATURE))
+        else if (m_sPath.Contains(FOLDER_NAME_JOB_SIGNATURE) && !m_sPath.Contains(FOLDER_NAME_VIOLATION_SIGNATURE))
         {
           m_eFolderType = CloudFolderNameTypeEnum.Signature;
           bSuccess = true;
