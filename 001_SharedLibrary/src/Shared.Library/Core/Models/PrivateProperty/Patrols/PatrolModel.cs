@@ -509,7 +509,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:OutboxPatrolAssigned]");
 
 				PatrolOutboxContext oOutboxContext = JsonConvert.DeserializeObject<PatrolOutboxContext>(oOutboxMessage.ContextJson);
-				PatrolAssignedOutboxMessage oPatrolAssignedOutboxMessage = (PatrolAssignedOutboxMessage)JsonConvert.DeserializeObject<PatrolAssignedOutboxMessage>(oOutboxMessage.MessageJson);
+				PatrolAssignedOutboxMessage oPatrolAssignedOutboxMessage = JsonConvert.DeserializeObject<PatrolAssignedOutboxMessage>(oOutboxMessage.MessageJson);
 
 				if (oOutboxContext != null && oPatrolAssignedOutboxMessage != null)
 				{
@@ -697,7 +697,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:OutboxPatrolUpdated]");
 
 				PatrolOutboxContext oOutboxContext = JsonConvert.DeserializeObject<PatrolOutboxContext>(oOutboxMessage.ContextJson);
-				PatrolUpdatedOutboxMessage oPatrolUpdatedOutboxMessage = (PatrolUpdatedOutboxMessage)JsonConvert.DeserializeObject<PatrolUpdatedOutboxMessage>(oOutboxMessage.MessageJson);
+				PatrolUpdatedOutboxMessage oPatrolUpdatedOutboxMessage = JsonConvert.DeserializeObject<PatrolUpdatedOutboxMessage>(oOutboxMessage.MessageJson);
 
 				ExecuteResult<GetByIDResponsePayload> oExecuteResult = await ExecuteGetPatrolByID(oPatrolUpdatedOutboxMessage);
 
@@ -790,7 +790,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:OutboxPatrolUnassigned]");
 
 				PatrolOutboxContext oOutboxContext = JsonConvert.DeserializeObject<PatrolOutboxContext>(oOutboxMessage.ContextJson);
-				PatrolUnassignedOutboxMessage oPatrolUnassignedOutboxMessage = (PatrolUnassignedOutboxMessage)JsonConvert.DeserializeObject<PatrolUnassignedOutboxMessage>(oOutboxMessage.MessageJson);
+				PatrolUnassignedOutboxMessage oPatrolUnassignedOutboxMessage = JsonConvert.DeserializeObject<PatrolUnassignedOutboxMessage>(oOutboxMessage.MessageJson);
 
 				ExecuteResult<SaveStatusResponsePayload> oExecuteResult = await ExecuteSaveStatus(oPatrolUnassignedOutboxMessage);
 
@@ -893,7 +893,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 				Logger.Trace("[PatrolModel:OutboxPatrolStatusUpdate]");
 
 				PatrolStatusUpdateOutboxContext oOutboxContext = JsonConvert.DeserializeObject<PatrolStatusUpdateOutboxContext>(oOutboxMessage.ContextJson);
-				PatrolStatusUpdateOutboxMessage oPatrolStatusUpdateOutboxMessage = (PatrolStatusUpdateOutboxMessage)JsonConvert.DeserializeObject<PatrolStatusUpdateOutboxMessage>(oOutboxMessage.MessageJson);
+				PatrolStatusUpdateOutboxMessage oPatrolStatusUpdateOutboxMessage = JsonConvert.DeserializeObject<PatrolStatusUpdateOutboxMessage>(oOutboxMessage.MessageJson);
 
 				ExecuteResult<SaveStatusResponsePayload> oExecuteResult = await ExecuteSaveStatus(oPatrolStatusUpdateOutboxMessage);
 
@@ -970,7 +970,7 @@ namespace QuameFen.Shared.Core.Models.PrivateProperty.Patrols
 			{
 				Logger.Trace("[PatrolModel:OutboxPatrolAssignmentRequest]");
 
-				PatrolAssignmentRequestOutboxMessage oPatrolAssignmentRequestOutboxMessage = (PatrolAssignmentRequestOutboxMessage)JsonConvert.DeserializeObject<PatrolAssignmentRequestOutboxMessage>(oOutboxMessage.MessageJson);
+				PatrolAssignmentRequestOutboxMessage oPatrolAssignmentRequestOutboxMessage = JsonConvert.DeserializeObject<PatrolAssignmentRequestOutboxMessage>(oOutboxMessage.MessageJson);
 
 				ExecuteResult<SaveFromSessionResponsePayload> oExecuteResult = await ExecuteSaveFromSession(oPatrolAssignmentRequestOutboxMessage);
 
