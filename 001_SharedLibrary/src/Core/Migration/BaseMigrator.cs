@@ -18,7 +18,7 @@ namespace BririDex.Shared.Core.App.Migration
         /// <summary>
         /// The PR e_ A p p_ VERSIO n_ KEY
         /// </summary>
-        public const string PREF_APP_VERSION        = "pref_app_version"; // PP3R-31389 : Capture the last AppVersion that the device was on.
+        public const string PREF_APP_VERSION        = "pref_app_version"; // Capture the last AppVersion that the device was on.
 
         /// <summary>
         /// The Build deliminator used for Version History
