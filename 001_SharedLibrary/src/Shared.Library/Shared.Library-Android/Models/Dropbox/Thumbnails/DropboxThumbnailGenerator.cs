@@ -148,7 +148,8 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
 
             return oStateMachine;
         }
-        private async Task<SMTrigger> RunHandler(Func<Task<SMTrigger>> oHandler)
+
+        protected async Task<SMTrigger> RunHandler(Func<Task<SMTrigger>> oHandler)
         {
             try
             {
@@ -160,6 +161,7 @@ namespace QuameFen.Shared.Core.Models.Dropbox.Thumbnails
                 return SMTrigger.Failure;
             }
         }
+
         protected async Task<SMTrigger> HandleLogin(DropboxThumbnailRequest oDropboxThumbnailRequest)
         {
             SMTrigger eResult = SMTrigger.Failure;
