@@ -110,12 +110,6 @@ namespace Java.Text
         private readonly string m_sPattern;
         private readonly CultureInfo m_oCulture;
 
-        public DecimalFormat(string pattern)
-        {
-            m_sPattern = pattern;
-            m_oCulture = CultureInfo.CurrentCulture;
-        }
-
         public DecimalFormat(string pattern, DecimalFormatSymbols symbols)
         {
             m_sPattern = pattern;
