@@ -5,6 +5,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Runtime;
+using BririDex.Shared.Core.App.Migration;
 using BririDex.Shared.Core.DeviceServices;
 using BririDex.Shared.Core.Integration.Imaging;
 using BririDex.Shared.Droid.DeviceServices;
@@ -73,6 +74,31 @@ namespace QuameFen.Tests
             Assert.Contains("[BaseMigrator:UpdateApplication] bCleanInstall=False", sSecondLog);
             Assert.Contains("[BaseMigrator:UpdateApplication] sDataVersion=4.0", sSecondLog);
             Assert.Contains("Version Unchanged", sSecondLog);
+        }
+
+        /// <summary>A migrator with a migration for 3.0, 3.2 and 4.0 that records the ones performed.</summary>
+        private class ThreeMigrations : BaseMigrator
+        {
+            public readonly List<string> Performed = new List<string>();
+
+            public ThreeMigrations()
+            {
+                foreach (string sVersion in new[] { "3.0", "3.2", "4.0" })
+                    AppVersions.Add(new MigrationVersion(sVersion, () => { Performed.Add(sVersion); return true; }));
+            }
+
+            public List<string> From(string sDataVersion)
+            {
+                Assert.True(Migrate(sDataVersion));
+                return Performed;
+            }
+        }
+
+        [Fact]
+        public void MigrationStartsAfterTheReleasesTheDataHasPassed()
+        {
+            Assert.Equal(new[] { "3.2", "4.0" }, new ThreeMigrations().From("3.1"));           // a release without a migration of its own
+            Assert.Equal(new[] { "3.0", "3.2", "4.0" }, new ThreeMigrations().From("2.9"));
         }
 
         [Fact]

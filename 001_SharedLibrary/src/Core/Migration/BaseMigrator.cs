@@ -151,6 +151,11 @@ namespace BririDex.Shared.Core.App.Migration
 
             // Determine index of sDataVersion to start migration process.
             int                                     iDataVersion        = IndexOfMatchingDataVersion(sDataVesion);
+            if (iDataVersion < 0 && Version.TryParse(sDataVesion, out Version oDataVersion))
+            {
+                // A release without a migration of its own: the migrations of the releases before it were performed already
+                iDataVersion                        = AppVersions.FindLastIndex(oAppVersion => Version.TryParse(oAppVersion.Version, out Version oVersion) && oVersion < oDataVersion);
+            }
             iDataVersion++;
             Logger.Trace("[BaseMigrator:Migrate] First Migration iDataVersion=" + iDataVersion.ToString());
 
