@@ -3,9 +3,11 @@ extern alias RangerServerApp;
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 using BririDex.Shared.Core.Database.Outbox;
 using BririDex.Shared.Core.UI.Alert;
+using Newtonsoft.Json.Linq;
 using QuameFen.Shared.Core.Models.Outbox;
 using QuameFen.Shared.Core.Models.PrivateProperty.Patrols;
 using QuameFen.Shared.Core.Models.Push;
@@ -26,11 +28,12 @@ namespace QuameFen.Tests
         private readonly RangerServerFixture m_oServer;
 
         /// <summary>What the app registers at start beside TestApp's: an alert manager for the new patrol's alert, and push (started on login).</summary>
+        private static readonly QuietAlertManager s_oAlerts = new QuietAlertManager();
         private static readonly PushBackgroundModel s_oPush = Register();
 
         private static PushBackgroundModel Register()
         {
-            TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(new QuietAlertManager());
+            TinyIoCContainer.Current.Register<IAlertManager<RangerAlertType>>(s_oAlerts);
             return new PushBackgroundModel();
         }
 
@@ -46,9 +49,15 @@ namespace QuameFen.Tests
 
         private class QuietAlertManager : IAlertManager<RangerAlertType>
         {
+            public int Pings;
             public bool Refresh() => true;
             public bool Notify(string sTitle, string sMessage, RangerAlertType eType, AlertPriority ePriority) => true;
-            public bool Notify(string sTitle, string sMessage, RangerAlertType eType, AlertPriority ePriority, bool bAudible) => true;
+            public bool Notify(string sTitle, string sMessage, RangerAlertType eType, AlertPriority ePriority, bool bAudible)
+            {
+                if (eType == RangerAlertType.Ping)
+                    Interlocked.Increment(ref Pings);
+                return true;
+            }
         }
 
         private RangerStore Store => m_oServer.Store;
@@ -94,6 +103,29 @@ namespace QuameFen.Tests
                 await TestApp.WaitFor(async () => Read(o => o.Sessions[lSessionID].AcknowledgedPushIDs.Count > iAcks));
                 Assert.All(Read(o => o.Sessions[lSessionID].AcknowledgedPushIDs.ToArray()), o => Assert.Equal(sMessageID, o));
                 Assert.Equal(1, PatrolFetches(lPatrolJobID));
+            }
+            finally
+            {
+                await new SessionModel().ExecuteLogout();
+            }
+        }
+
+        [Fact]
+        public async Task PushNotProcessedIsProcessedWhenSentAgain()
+        {
+            long lSessionID = await TestApp.Login();
+            try
+            {
+                int iPings = s_oAlerts.Pings;
+                await s_oPush.StopMessageProcessorBackgroundTask();     // a PING is not processed (nor acknowledged) until the processor runs again
+
+                using HttpClient oClient = new HttpClient();
+                string sMessageID = (string)JObject.Parse(await (await oClient.PostAsync(m_oServer.Url + $"/stub/push?session={lSessionID}", null)).Content.ReadAsStringAsync())["MessageID"];
+                await Task.Delay(TimeSpan.FromSeconds(6));                 // sent, and sent again 3 s later
+                Assert.Empty(Read(o => o.Sessions[lSessionID].AcknowledgedPushIDs.ToArray()));
+
+                await s_oPush.StartPush();
+                await TestApp.WaitFor(async () => Read(o => o.Sessions[lSessionID].AcknowledgedPushIDs.Contains(sMessageID)) && s_oAlerts.Pings > iPings);
             }
             finally
             {

@@ -91,6 +91,30 @@ namespace QuameFen.Shared.Core.Communication.SignalR
         }
 
         /// <summary>
+        /// Forget the SignalR message-id inside the given SignalRMessage oMessage, so that it is no duplicate when it comes again.
+        /// </summary>
+        /// <param name="oMessage">A <see cref="SignalRMessage"/> object whose message-id to forget.</param>
+        /// <returns>True if the message-id was forgotten, otherwise false.</returns>
+        public async Task<bool> ForgetMessageID(SignalRMessage oMessage)
+        {
+            bool bForgotten = false;
+            ConfigurationDataModel oConfigDB = TinyIoCContainer.Current.Resolve<ConfigurationDataModel>();
+
+            if (oMessage != null && oConfigDB != null)
+            {
+                List<string> oMessageIDs = await Load(oConfigDB);
+
+                if (oMessageIDs.Remove(oMessage.MessageID))
+                {
+                    bForgotten = await Save(oConfigDB, oMessageIDs);
+                }
+            }
+
+            Logger.Trace($"[{nameof(RangerSignalRDuplicateFilter)}:{nameof(ForgetMessageID)}] bForgotten=" + bForgotten.ToString());
+            return bForgotten;
+        }
+
+        /// <summary>
         /// Check if the given SignalR message-id string sMessageID is whitelisted.
         /// </summary>
         /// <param name="sMessageID">A SignalR message-id string value to inspect.</param>

@@ -64,6 +64,11 @@ namespace QuameFen.Shared.Core.Communication.SignalR
 
                         Logger.Trace($"[{nameof(RangerSignalRManager)}:{nameof(ProcessIncomingMessage)}] bMessageProcessed=" + bMessageProcessed.ToString());
                     }
+
+                    if (!bMessageProcessed)
+                    {
+                        await oDuplicateFilter.ForgetMessageID(oMessage);      // not processed: the host's resend must be processed, not dropped as a duplicate
+                    }
                 }
                 else
                 {
